@@ -1,0 +1,95 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Fire pickup; it is stored when it touches the holder's collider after being hit by the ball.
+/// </summary>
+public class Powerup_fire : MonoBehaviour
+{
+	private void Start()
+	{
+		this.isActive = true;
+		this.powerupHolder = GameObject.FindGameObjectWithTag("PowerupHolder");
+		// Goes toward the camera's side, or +x when level with it.
+		this.direction = Camera.main.transform.position.x - base.transform.position.x;
+		if (this.direction >= 0f)
+		{
+			this.direction = 1f;
+		}
+		else if (this.direction < 0f)
+		{
+			this.direction = -1f;
+		}
+		this.fireMesh = base.transform.FindChild("powerup_fire_mesh");
+	}
+
+	private void Update()
+	{
+		if (BreakoutGame.SP.gameState == BreakoutGameState.playing)
+		{
+			this.MoveUpDown();
+		}
+		if (base.transform.position.x < -100f || base.transform.position.x > 100f)
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+	}
+
+	private void OnTriggerEnter(Collider whatHitMe)
+	{
+		if (whatHitMe.gameObject.tag == "Player")
+		{
+			iTween.PunchScale(base.gameObject, new Vector3(0.6f, 0.6f, 0.6f), 0.6f);
+			this.isActive = false;
+			iTween.MoveTo(base.gameObject, iTween.Hash(new object[]
+			{
+				"position",
+				this.powerupHolder.transform.position,
+				"time",
+				0.5f,
+				"easetype",
+				"easeInOutQuart"
+			}));
+		}
+		// Only a pickup already hit by the ball counts when it reaches the holder, so passing
+		// through the holder while drifting does nothing.
+		if (whatHitMe.gameObject.tag == "PowerupHolder" && !this.isActive)
+		{
+			this.powerupHolder.GetComponent<PowerupHolder>().ChangeHolding(1);
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+	}
+
+	private void MoveUpDown()
+	{
+		if (this.isActive)
+		{
+			iTween.MoveBy(base.gameObject, iTween.Hash(new object[]
+			{
+				"z",
+				2,
+				"time",
+				1,
+				"easeType",
+				"easeInOutSine",
+				"loopType",
+				"pingPong"
+			}));
+			this.directionSpeed = 10f * this.direction;
+			this.fireMesh.Rotate(0f, 150f * Time.deltaTime, 0f);
+			base.transform.position = new Vector3(base.transform.position.x + this.directionSpeed * Time.deltaTime, base.transform.position.y, base.transform.position.z);
+		}
+	}
+
+	private Transform fireMesh;
+
+	public float directionSpeed;
+
+	private float rate;
+
+	private float direction;
+
+	private GameObject powerupHolder;
+
+	private bool isActive;
+}
