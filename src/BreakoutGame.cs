@@ -1209,7 +1209,7 @@ public class BreakoutGame : MonoBehaviour {
                     if ( SP.gameState == BreakoutGameState.playing )
                     {
                         PowerupHolder hitObject = rayCastHit.transform.GetComponent<PowerupHolder>();
-                        if ( hitObject.currentlyHolding != PowerupHolder.Powerups.none )
+                        if ( hitObject.currentlyHolding != PowerupHolder.holderState.empty )
                         {
                             SP.paddleActive = false;
                             SP.DestroyPaddle();

@@ -1,0 +1,11 @@
+/// <summary>
+/// The state of the level being played, kept in BreakoutGame.gameState.
+/// </summary>
+public enum BreakoutGameState
+{
+    abouttoplay,
+    playing,
+    paused,
+    won,
+    lost
+}
