@@ -459,6 +459,7 @@ public class BreakoutGame : MonoBehaviour {
         {
             reallyQuitInstance = Instantiate( reallyQuit, Vector3.zero, Quaternion.identity ) as GameObject;
         }
+        currentlyIn = currentlyInScreen.reallyQuitScreen;
     }
 
     public void SwipesRemainingReminder()

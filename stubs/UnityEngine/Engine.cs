@@ -60,8 +60,9 @@ namespace UnityEngine
             Application.Reset();
         }
 
+        /// <summary>The builder of a scene; one registered as "*" builds any scene not named otherwise.</summary>
         public static void RegisterScene(string name, Action build) { sceneBuilders[name] = build; }
-        internal static bool HasScene(string name) { return sceneBuilders.ContainsKey(name); }
+        internal static bool HasScene(string name) { return sceneBuilders.ContainsKey(name) || sceneBuilders.ContainsKey("*"); }
 
         /// <summary>Loads a scene at once: the objects built get Awake and OnEnable after all are built.</summary>
         public static void LoadScene(string name, bool additive = false)
@@ -75,7 +76,7 @@ namespace UnityEngine
                 Application.loadedLevelNameValue = name;
             }
             Action build;
-            if (!sceneBuilders.TryGetValue(name, out build)) { Debug.LogError("Level '" + name + "' couldn't be loaded"); return; }
+            if (!sceneBuilders.TryGetValue(name, out build) && !sceneBuilders.TryGetValue("*", out build)) { Debug.LogError("Level '" + name + "' couldn't be loaded"); return; }
             Defer(build);
         }
 

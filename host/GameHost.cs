@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Plays Unity's part for the game: registers the scenes it builds, loads the first one, runs the frames and feeds
+/// the player's input, and tells after each command what a player would see.
+/// </summary>
+public class GameHost
+{
+    public const float FrameTime = 1f / 60f;
+    readonly TextWriter output;
+    readonly RuntimePlatform platform;
+    readonly bool freeVersion;
+    IDictionary<string, object> lastPrefs = new Dictionary<string, object>();
+    int urlsShown, evalsShown, errorsShown;
+    bool quitShown;
+
+    public GameHost(TextWriter output, RuntimePlatform platform = RuntimePlatform.WindowsPlayer, bool freeVersion = false)
+    {
+        this.output = output;
+        this.platform = platform;
+        this.freeVersion = freeVersion;
+    }
+
+    public BreakoutGame Game { get { return BreakoutGame.SP; } }
+
+    /// <summary>Starts the game as the device would: the first scene, then the main scene it loads.</summary>
+    public void Start()
+    {
+        Engine.Reset();
+        Application.platform = platform;
+        Engine.RegisterScene("TitleScene", MainScene.BuildTitleScene);
+        Engine.RegisterScene("*", () => MainScene.BuildMainScene(freeVersion));
+        Engine.LoadScene("TitleScene");
+        string shown = "";
+        for (int i = 0; i < 600 && Application.loadedLevelName == "TitleScene"; i++)
+        {
+            Engine.Frame(FrameTime);
+            tk2dTextMesh loading = UnityEngine.Object.FindObjectOfType<tk2dTextMesh>();
+            if (loading && loading.text != shown) output.WriteLine("loading: " + (shown = loading.text));
+        }
+        Engine.Run(1f);
+        Report();
+    }
+
+    public bool Quit { get { return Application.quitRequested; } }
+
+    /// <summary>Runs one typed command; false when it is not understood.</summary>
+    public bool Execute(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        string command = words[0].ToLowerInvariant();
+        string rest = line.Trim().Substring(words[0].Length).Trim();
+        switch (command)
+        {
+            case "tap":
+                if (!Press(rest)) return true;
+                Engine.Frame(FrameTime);
+                Input.PointerUp();
+                Engine.Frame(FrameTime);
+                Engine.Run(0.5f);
+                break;
+            case "press":
+                if (!Press(rest)) return true;
+                Engine.Run(0.1f);
+                break;
+            case "move":
+                Vector3? target = Where(rest);
+                if (target == null) return true;
+                MoveTo(target.Value);
+                break;
+            case "release":
+                Input.PointerUp();
+                Engine.Frame(FrameTime);
+                Engine.Run(0.5f);
+                break;
+            case "drag":
+                // drag NAME X Z: press on the object, move to the point of the play plane, release
+                if (words.Length < 4) { output.WriteLine("drag takes an object and a point: drag NAME X Z"); return true; }
+                string name = string.Join(" ", words.Skip(1).Take(words.Length - 3));
+                if (!Press(name)) return true;
+                Engine.Run(0.1f);
+                MoveTo(Where(words[words.Length - 2] + " " + words[words.Length - 1]).Value);
+                Input.PointerUp();
+                Engine.Frame(FrameTime);
+                Engine.Run(0.5f);
+                break;
+            case "key":
+                Input.KeyTap(Key(rest));
+                Engine.Frame(FrameTime);
+                Engine.Run(0.5f);
+                break;
+            case "hold":
+                Input.KeyDown(Key(rest));
+                Engine.Frame(FrameTime);
+                break;
+            case "let":
+                Input.KeyUp(Key(rest));
+                Engine.Frame(FrameTime);
+                break;
+            case "wait":
+                float seconds;
+                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) { output.WriteLine("wait takes seconds: wait 2"); return true; }
+                Engine.Run(seconds);
+                break;
+            case "show":
+                break;
+            default:
+                return false;
+        }
+        Report();
+        return true;
+    }
+
+    static KeyCode Key(string name)
+    {
+        KeyCode key = Input.KeyFromName(name);
+        return key != KeyCode.None ? key : (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    }
+
+    /// <summary>An object by name (one that can be touched), or a point "X Z" of the play plane.</summary>
+    Vector3? Where(string what)
+    {
+        string[] parts = what.Split(' ');
+        float x, z;
+        if (parts.Length == 2 && float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+            && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out z))
+        {
+            return new Vector3(x, 0, z);
+        }
+        Collider target = Find(what);
+        if (target == null)
+        {
+            output.WriteLine("nothing to touch called " + what);
+            return null;
+        }
+        return target.bounds.center;
+    }
+
+    /// <summary>The active object of that name with an enabled collider, nearest the camera.</summary>
+    public static Collider Find(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Collider>()
+            .Where(c => c.name == name && c.enabled)
+            .OrderByDescending(c => c.bounds.center.y)
+            .FirstOrDefault();
+    }
+
+    static Vector2 Screen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
+
+    bool Press(string what)
+    {
+        Vector3? at = Where(what);
+        if (at == null) return false;
+        Input.PointerDown(Screen(at.Value));
+        Engine.Frame(FrameTime);
+        return true;
+    }
+
+    void MoveTo(Vector3 world)
+    {
+        Vector2 from = Input.mousePosition, to = Screen(world);
+        for (int i = 1; i <= 20; i++)
+        {
+            Input.PointerMove(from + (to - from) * (i / 20f));
+            Engine.Frame(FrameTime);
+        }
+        Engine.Run(0.2f);
+    }
+
+    static bool OnScreen(Component c)
+    {
+        Vector3 v = Camera.main.WorldToViewportPoint(c.transform.position);
+        return v.x >= -0.05f && v.x <= 1.05f && v.y >= -0.05f && v.y <= 1.05f && v.z > 0f;
+    }
+
+    /// <summary>What a player would see and what the game kept, since the last report.</summary>
+    public void Report()
+    {
+        BreakoutGame game = Game;
+        if (game)
+        {
+            string line = "screen: " + game.currentlyIn + " | state: " + game.gameState + " | score: " + game.score;
+            if (AudioManager.SP && AudioManager.SP.audio.isPlaying) line += " | music: " + AudioManager.SP.audio.clip.name + " at " + AudioManager.SP.audio.volume.ToString("0.##", CultureInfo.InvariantCulture);
+            output.WriteLine(line);
+        }
+        List<string> texts = UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()
+            .Where(t => t.text != "" && t.renderer != null && t.renderer.enabled && OnScreen(t))
+            .Select(t => t.text).Distinct().ToList();
+        if (texts.Count > 0) output.WriteLine("texts: " + string.Join(" | ", texts));
+        List<string> buttons = UnityEngine.Object.FindObjectsOfType<Collider>()
+            .Where(c => c.enabled && (c.CompareTag("UI_Button") || c.CompareTag("Set_Button") || c.CompareTag("Level Button") || c.CompareTag("Rate Button")) && OnScreen(c))
+            .Select(c => c.name).Distinct().ToList();
+        if (buttons.Count > 0) output.WriteLine("buttons: " + string.Join(" ", buttons));
+        if (GUI.labels.Count > 0) output.WriteLine("gui: " + string.Join(" | ", GUI.labels.Values));
+
+        IDictionary<string, object> prefs = PlayerPrefs.All;
+        List<string> changed = new List<string>();
+        foreach (var pair in prefs)
+        {
+            object old;
+            if (!lastPrefs.TryGetValue(pair.Key, out old) || !old.Equals(pair.Value)) changed.Add(pair.Key + "=" + Format(pair.Value));
+        }
+        foreach (string key in lastPrefs.Keys) if (!prefs.ContainsKey(key)) changed.Add(key + " deleted");
+        if (changed.Count > 0) output.WriteLine("saved: " + string.Join(" ", changed));
+        lastPrefs = prefs;
+
+        for (; urlsShown < Application.openedUrls.Count; urlsShown++) output.WriteLine("opened link: " + Application.openedUrls[urlsShown]);
+        for (; evalsShown < Application.externalEvals.Count; evalsShown++) output.WriteLine("page script: " + Application.externalEvals[evalsShown]);
+        foreach (var error in Engine.errors.Skip(errorsShown).GroupBy(e => e.Message + " at " + e.TargetSite))
+        {
+            output.WriteLine("error: " + error.Key + (error.Count() > 1 ? " (" + error.Count() + " times)" : ""));
+        }
+        errorsShown = Engine.errors.Count;
+        if (Application.quitRequested && !quitShown)
+        {
+            quitShown = true;
+            output.WriteLine("the game quit");
+        }
+    }
+
+    static string Format(object value)
+    {
+        return value is float ? ((float)value).ToString("0.##", CultureInfo.InvariantCulture) : value.ToString();
+    }
+}
