@@ -142,12 +142,12 @@ public class GameHost
         return target.bounds.center;
     }
 
-    /// <summary>The active object of that name with an enabled collider, nearest the camera.</summary>
+    /// <summary>The active object of that name (or a clone of it) with an enabled collider, nearest the camera.</summary>
     public static Collider Find(string name)
     {
         return UnityEngine.Object.FindObjectsOfType<Collider>()
-            .Where(c => c.name == name && c.enabled)
-            .OrderByDescending(c => c.bounds.center.y)
+            .Where(c => (c.name == name || c.name == name + "(Clone)") && c.enabled)
+            .OrderByDescending(c => OnScreen(c)).ThenByDescending(c => c.bounds.center.y)
             .FirstOrDefault();
     }
 
@@ -191,7 +191,7 @@ public class GameHost
         }
         List<string> texts = UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()
             .Where(t => t.text != "" && t.renderer != null && t.renderer.enabled && OnScreen(t))
-            .Select(t => t.text).Distinct().ToList();
+            .GroupBy(t => t.text).Select(g => g.Count() > 1 ? g.Key + " (x" + g.Count() + ")" : g.Key).ToList();
         if (texts.Count > 0) output.WriteLine("texts: " + string.Join(" | ", texts));
         List<string> buttons = UnityEngine.Object.FindObjectsOfType<Collider>()
             .Where(c => c.enabled && (c.CompareTag("UI_Button") || c.CompareTag("Set_Button") || c.CompareTag("Level Button") || c.CompareTag("Rate Button")) && OnScreen(c))

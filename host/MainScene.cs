@@ -36,10 +36,12 @@ public static class MainScene
         edges.backgroundLogic = background;
         edges.topEdge = Wall("TopEdge");
         edges.bottomEdge = Wall("BottomEdge");
+        // the side walls are turned so that their thickness (local z) runs along x
         edges.leftEdge = Wall("LeftEdge");
+        edges.leftEdge.rotation = Quaternion.Euler(0, 90, 0);
         edges.rightEdge = Wall("RightEdge");
-        edges.playerBase = Make.Obj("PlayerBase").transform;
-        edges.playerBase.localScale = new Vector3(80, 1, 2);
+        edges.rightEdge.rotation = Quaternion.Euler(0, 90, 0);
+        edges.playerBase = PlayerBase();
         edges.backgroundVisible = Make.Visual("BackgroundVisible", null, 0, -3, 0).transform;
         edges.planetSlice = Make.Visual("PlanetSlice", null, 0, -1, -20).transform;
 
@@ -109,6 +111,29 @@ public static class MainScene
         game.pauseMenuPrefab = Make.Prefab(PauseMenuPrefab);
         game.brickNoises = Make.Prefab(BrickNoisesPrefab);
         game.endScreen = Make.Prefab(EndScreenPrefab);
+        Campaign.Wire(game);
+        Screens.Wire(game, puzzles);
+    }
+
+    /// <summary>The base along the bottom edge: what reaches it sets off the nuke.</summary>
+    static Transform PlayerBase()
+    {
+        PlayerBase playerBase = Make.Obj("PlayerBase").AddComponent<PlayerBase>();
+        playerBase.transform.localScale = new Vector3(80, 1, 2);
+        Make.Box(playerBase.gameObject, 1, 4, 1, true);
+        playerBase.matRed = new Material { name = "Red" };
+        playerBase.matYellow = new Material { name = "Yellow" };
+        playerBase.matGreen = new Material { name = "Green" };
+        playerBase.nukePrefab = Make.Prefab(() =>
+        {
+            Nuke nuke = Make.Obj("Nuke", null, 0, 0, 0, "Nuke").AddComponent<Nuke>();
+            nuke.gameObject.AddComponent<AudioSource>();
+            nuke.nuke = Make.Sprite("NukeBlast", nuke.transform);
+            nuke.glow = Make.Sprite("NukeGlow", nuke.transform);
+            nuke.glowSmaller = Make.Sprite("NukeGlowSmaller", nuke.transform);
+            return nuke.gameObject;
+        });
+        return playerBase.transform;
     }
 
     static Transform Wall(string name)
@@ -244,11 +269,13 @@ public static class MainScene
     {
         BrickNoises noises = Make.Obj("BrickNoises").AddComponent<BrickNoises>();
         noises.gameObject.AddComponent<AudioSource>();
-        noises.brickTouchClip = new[] { Make.Clip("BrickTouch1"), Make.Clip("BrickTouch2"), Make.Clip("BrickTouch3") };
+        // the first touch line is clip 47
+        noises.brickTouchClip = new AudioClip[60];
+        for (int i = 0; i < noises.brickTouchClip.Length; i++) noises.brickTouchClip[i] = Make.Clip("BrickTouch" + (i + 1));
         noises.brickScaredClips = new[] { Make.Clip("BrickScared1"), Make.Clip("BrickScared2") };
         noises.brickTauntClips = new[] { Make.Clip("BrickTaunt1"), Make.Clip("BrickTaunt2") };
         noises.brickMonologue01 = Make.Clip("BrickMonologue");
-        noises.mouthTalkingPrefab = Make.Visual("MouthTalking");
+        noises.mouthTalkingPrefab = Bricks.MouthTalkingPrefab;
         return noises.gameObject;
     }
 

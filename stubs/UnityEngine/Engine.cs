@@ -147,12 +147,28 @@ namespace UnityEngine
 
         internal static void Added(Component c)
         {
-            if (c.gameObject.isAsset) return;
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
+            Deserialized(mb);
+            if (c.gameObject.isAsset) return;
             behaviours.Add(mb);
             if (deferDepth > 0) { if (!pendingAwake.Contains(c.gameObject)) pendingAwake.Add(c.gameObject); }
             else if (c.gameObject.activeInHierarchy) Wake(mb);
+        }
+
+        /// <summary>As Unity loads a script, its serialized arrays, lists and strings are never null.</summary>
+        static void Deserialized(MonoBehaviour mb)
+        {
+            for (Type t = mb.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(mb) != null) continue;
+                    if (f.FieldType == typeof(string)) f.SetValue(mb, "");
+                    else if (f.FieldType.IsArray) f.SetValue(mb, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(f.FieldType));
+                }
+            }
         }
 
         static void FlushAwake()
