@@ -186,6 +186,7 @@ public class GameHost
         if (game)
         {
             string line = "screen: " + game.currentlyIn + " | state: " + game.gameState + " | score: " + game.score;
+            if (game.rewindAllowed && game.currentlyPlaying == BreakoutGame.gameType.puzzle) line += " | rewind left: " + Mathf.RoundToInt(game.rewindPoint * 100) + "%";
             if (AudioManager.SP && AudioManager.SP.audio.isPlaying) line += " | music: " + AudioManager.SP.audio.clip.name + " at " + AudioManager.SP.audio.volume.ToString("0.##", CultureInfo.InvariantCulture);
             output.WriteLine(line);
         }
@@ -195,7 +196,7 @@ public class GameHost
         if (texts.Count > 0) output.WriteLine("texts: " + string.Join(" | ", texts));
         List<string> buttons = UnityEngine.Object.FindObjectsOfType<Collider>()
             .Where(c => c.enabled && (c.CompareTag("UI_Button") || c.CompareTag("Set_Button") || c.CompareTag("Level Button") || c.CompareTag("Rate Button")) && OnScreen(c))
-            .Select(c => c.name).Distinct().ToList();
+            .Select(c => c.name.Replace("(Clone)", "")).Distinct().ToList();
         if (buttons.Count > 0) output.WriteLine("buttons: " + string.Join(" ", buttons));
         if (GUI.labels.Count > 0) output.WriteLine("gui: " + string.Join(" | ", GUI.labels.Values));
 

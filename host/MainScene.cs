@@ -54,7 +54,7 @@ public static class MainScene
 
         GameObject rewind = Make.Obj("RewindManager");
         rewind.AddComponent<AudioSource>();
-        rewind.AddComponent<RewindManager>().RewUnits = new System.Collections.Generic.List<GameObject>();
+        rewind.AddComponent<RewindManager>().EnabledThis = true;
         RewindSound rewindSound = Make.Obj("RewindSound").AddComponent<RewindSound>();
         rewindSound.gameObject.AddComponent<AudioSource>();
         rewindSound.rewindManagerAudio = rewind;
