@@ -104,8 +104,6 @@ public static class Campaign
         levels.godrays = Make.Visual("LevelGodrays", t, 0, -1, 0);
         levels.whiteGlow = Make.Visual("WhiteGlow", t, 0, 2, 0).transform;
         levels.exitButton = Make.Button("ButtonBack", t, UI_Button.buttonType.back, 0, 0, 0, "BACK").transform;
-        levels.sunFaceMover = Make.Obj("SunFaceMover", t).transform;
-        levels.sunFace = Make.Sprite("SunFace", levels.sunFaceMover).transform;
 
         // the strip of icons: dragged sideways, it holds the icons
         GameObject strip = Make.Obj("LevelStrip", t, 0, 0, 0, "Dragable", Make.PlayLayer);
@@ -115,6 +113,9 @@ public static class Campaign
         drag.rightBounds = -8;
         drag.originalPosition = strip.transform.localPosition + t.position;
         levels.dragScript = drag;
+        // the sun rides the strip with the icons
+        levels.sunFaceMover = Make.Obj("SunFaceMover", strip.transform).transform;
+        levels.sunFace = Make.Sprite("SunFace", levels.sunFaceMover).transform;
         Transform[] icons = new Transform[18];
         for (int n = 1; n <= 18; n++)
         {

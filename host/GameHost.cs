@@ -131,7 +131,8 @@ public class GameHost
         if (parts.Length == 2 && float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
             && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out z))
         {
-            return new Vector3(x, 0, z);
+            // where the finger's ray meets the background the game reads touches from
+            return new Vector3(x, GameObject.Find("BackgroundLogic").transform.position.y, z);
         }
         Collider target = Find(what);
         if (target == null)
@@ -142,12 +143,12 @@ public class GameHost
         return target.bounds.center;
     }
 
-    /// <summary>The active object of that name (or a clone of it) with an enabled collider, nearest the camera.</summary>
+    /// <summary>The active object on screen of that name (or a clone of it) with an enabled collider, nearest the camera.</summary>
     public static Collider Find(string name)
     {
         return UnityEngine.Object.FindObjectsOfType<Collider>()
-            .Where(c => (c.name == name || c.name == name + "(Clone)") && c.enabled)
-            .OrderByDescending(c => OnScreen(c)).ThenByDescending(c => c.bounds.center.y)
+            .Where(c => (c.name == name || c.name == name + "(Clone)") && c.enabled && OnScreen(c))
+            .OrderByDescending(c => c.bounds.center.y)
             .FirstOrDefault();
     }
 
@@ -186,7 +187,7 @@ public class GameHost
         if (game)
         {
             string line = "screen: " + game.currentlyIn + " | state: " + game.gameState + " | score: " + game.score;
-            if (game.rewindAllowed && game.currentlyPlaying == BreakoutGame.gameType.puzzle) line += " | rewind left: " + Mathf.RoundToInt(game.rewindPoint * 100) + "%";
+            if (game.rewindAllowed && (game.currentlyIn == BreakoutGame.currentlyInScreen.playingLevel || game.currentlyIn == BreakoutGame.currentlyInScreen.playingPaused)) line += " | rewind left: " + Mathf.RoundToInt(game.rewindPoint * 100) + "%";
             if (AudioManager.SP && AudioManager.SP.audio.isPlaying) line += " | music: " + AudioManager.SP.audio.clip.name + " at " + AudioManager.SP.audio.volume.ToString("0.##", CultureInfo.InvariantCulture);
             output.WriteLine(line);
         }

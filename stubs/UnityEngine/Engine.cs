@@ -49,6 +49,11 @@ namespace UnityEngine
         /// <summary>Clears the scene, the clock and the input: a fresh start (PlayerPrefs stay).</summary>
         public static void Reset()
         {
+            foreach (GameObject go in scene)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             scene.Clear(); behaviours.Clear(); pendingAwake.Clear(); coroutines.Clear(); invokes.Clear();
             destroys.Clear(); sceneBuilders.Clear(); loads.Clear(); log.Clear(); errors.Clear();
             Physics.Reset();
