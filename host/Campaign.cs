@@ -82,7 +82,7 @@ public static class Campaign
         script.trail = Make.Visual("Trail", ball.transform);
         // while the ball burns, its fire sets the bricks it touches alight
         script.fireEffect = Make.Visual("FireEffect", ball.transform);
-        script.fireEffect.AddComponent<SphereCollider>().isTrigger = true;
+        Make.With(script.fireEffect.AddComponent<SphereCollider>(), c => { c.isTrigger = true; c.radius = 1f; });
         script.fireEffect.AddComponent<Fire>();
         script.fireEffect.SetActive(false);
         return ball;

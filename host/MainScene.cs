@@ -111,6 +111,7 @@ public static class MainScene
         game.pauseMenuPrefab = Make.Prefab(PauseMenuPrefab);
         game.brickNoises = Make.Prefab(BrickNoisesPrefab);
         game.endScreen = Make.Prefab(EndScreenPrefab);
+        game.asteroidDebrisGold = Make.Prefab(Elements.AsteroidDebrisGold);
         Campaign.Wire(game);
         Screens.Wire(game, puzzles);
     }
@@ -154,6 +155,7 @@ public static class MainScene
         Make.Button("ButtonOptions", t, UI_Button.buttonType.options, -10, 1, -14);
         Make.Button("ButtonInfo", t, UI_Button.buttonType.info, 10, 1, -14);
         Make.Button("ButtonLinkToPaid", t, UI_Button.buttonType.linkToPaid, 0, 1, -14, "GET THE FULL GAME");
+        Elements.RatePrompt(t);
         return menu.gameObject;
     }
 

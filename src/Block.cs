@@ -343,6 +343,7 @@ public class Block : MonoBehaviour
         eyeMovement.RandomEyes(8.0f);
         // A burning block is worth double on destruction. For example, a 1-hit block worth 100
         // gives 200.
+        if (pointsWorth == 0) { pointsWorth = 100; } // as TakeDamage falls back: no SwitchBlockType call sets it
         DestroyMe(4.0f, (pointsWorth*2));
 
     }

@@ -28,7 +28,7 @@ public class EnemyBehaviourStandard01 : MonoBehaviour {
 
 	void Start () {
 		// This overwrites any value set in the Inspector, so shaking is never turned off here.
-		dontStagger = true;
+		dontStagger = false;
 		customTimer = 0f;
 		timeGoal = 200f;
 		isStaggered = false;

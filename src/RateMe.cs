@@ -53,6 +53,8 @@ public class RateMe : MonoBehaviour {
 		
 	}
 
+	void Start () { RateAttempt(); } // its one caller: asked when the menu that holds it (the title menu) shows
+
 	public void RateAttempt() {
 		
 		currentTimeStamp = System.DateTime.Now.Ticks;
