@@ -163,9 +163,20 @@ public class MenuTests
         Start();
         Assert.Null(GameHost.Find("ButtonLinkToPaid"));
 
-        GameHost host = Start(free: true);
+        GameHost host = Start(free: true, before: h => PlayerPrefs.SetInt("Set_2_unlocked", 1));
         Run(host, "tap ButtonLinkToPaid");
         Assert.Single(Application.openedUrls);
         Assert.StartsWith("itms-apps://", Application.openedUrls[0]);
+        // a set marked for the paid build stays locked, though unlocked
+        Run(host, "tap ButtonCampaign", "wait 1");
+        Assert.NotNull(GameHost.Find("SetButton1"));
+        Assert.Null(GameHost.Find("SetButton2"));
+    }
+
+    [Fact]
+    public void TheFpsCounterShowsTheFrameRate()
+    {
+        Start();
+        Assert.Contains("60.0 fps", GUI.labels.Values);
     }
 }

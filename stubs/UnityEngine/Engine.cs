@@ -131,6 +131,7 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(false);
             Broadcast("LateUpdate");
+            GUI.labels.Clear();
             Broadcast("OnGUI");
             RunDestroys();
             Input.EndFrame();
