@@ -112,6 +112,10 @@ public static class MainScene
         game.brickNoises = Make.Prefab(BrickNoisesPrefab);
         game.endScreen = Make.Prefab(EndScreenPrefab);
         game.asteroidDebrisGold = Make.Prefab(Elements.AsteroidDebrisGold);
+        game.cross = Make.Prefab(() => Make.Sprite("Cross"));
+        // sparks of a force field switched off, cleared with the level
+        game.forcefieldparticlesblue = Make.Prefab(() => Make.Obj("ForceFieldParticlesBlue", null, 0, 0, 0, "Destroy at end of level"));
+        game.forcefieldparticlespurple = Make.Prefab(() => Make.Obj("ForceFieldParticlesPurple", null, 0, 0, 0, "Destroy at end of level"));
         Campaign.Wire(game);
         Screens.Wire(game, puzzles);
     }

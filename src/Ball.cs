@@ -96,8 +96,9 @@ public class Ball : MonoBehaviour
     {
         rigidbody.drag = dragSpeed;
 
-        // Keep the speed while moving; a ball at rest, rewinding, held or paused is left alone.
-        if (!rewinding && !inGravityTrap && !rigidbody.isKinematic && ballSpeed > 0f && !Paused())
+        // Keep the speed while moving; a ball at rest, rewinding or paused is left alone. A gravity trap holds the
+        // ball by ballSpeed 0 (its drag slows it); a swipe from the trap sets 15 again and must carry it out.
+        if (!rewinding && !rigidbody.isKinematic && ballSpeed > 0f && !Paused())
         {
             Vector3 velocity = rigidbody.velocity;
             velocity.y = 0f;

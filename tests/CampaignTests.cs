@@ -27,7 +27,7 @@ public class CampaignTests
     }
 
     /// <summary>Drag from the ball towards the point and let go.</summary>
-    internal static void Swipe(GameHost host, float x, float z) { Run(host, "press Ball", "move " + x + " " + z, "release"); }
+    internal static void Swipe(GameHost host, string to = "0 0") { Run(host, "press Ball", "move " + to, "release"); }
 
     static int Bricks() { return GameObject.FindGameObjectsWithTag("Pickup").Length; }
 
@@ -117,7 +117,7 @@ public class CampaignTests
         Run(host, "wait 2");
         Assert.Equal(3, Bricks());
         // slightly off straight up: the level's cheat angle snaps it
-        Swipe(host, 0.4f, 0);
+        Swipe(host, "0.4 0");
         Assert.Equal(BreakoutGameState.playing, host.Game.gameState);
         Vector3 velocity = host.Game.ballObject.rigidbody.velocity;
         Assert.Equal(0f, velocity.x, 3);
@@ -132,7 +132,7 @@ public class CampaignTests
     public void InvertedAimSendsTheBallAwayFromTheFinger()
     {
         GameHost host = PlayLevel(1, 2, () => PlayerPrefs.SetInt("aimNormal", 0));
-        Swipe(host, 0, -20);
+        Swipe(host, "0 -20");
         Assert.True(host.Game.ballObject.rigidbody.velocity.z > 14f);
     }
 
@@ -140,7 +140,7 @@ public class CampaignTests
     public void ClearingTheLevelWinsStarsAndUnlocksTheBranches()
     {
         GameHost host = PlayLevel(1, 2);
-        Swipe(host, 0, 0);
+        Swipe(host);
         Run(host, "wait 8");
         Assert.True(host.Game.puzzles.currentlyInWinScreen);
         Assert.NotNull(Object.FindObjectOfType<WinStars>());
@@ -158,7 +158,7 @@ public class CampaignTests
     public void WinningTheLastLevelOpensTheNextSet()
     {
         GameHost host = PlayLevel(2, 18);
-        Swipe(host, 0, 0);
+        Swipe(host);
         Run(host, "wait 8");
         Assert.Equal(1, PlayerPrefs.GetInt("Set_3_unlocked"));
     }
@@ -167,7 +167,7 @@ public class CampaignTests
     public void LeavingTheLevelLosesItAndCountsTheAttempt()
     {
         GameHost host = PlayLevel(1, 2);
-        Swipe(host, 20, -12);
+        Swipe(host, "20 -12");
         Run(host, "wait 2");
         Assert.Contains(Object.FindObjectsOfType<tk2dTextMesh>(), t => t.text == "Sun lost!");
         Run(host, "wait 2");
@@ -184,7 +184,7 @@ public class CampaignTests
     public void TheBallReachingTheBaseSetsOffTheNuke()
     {
         GameHost host = PlayLevel(1, 2);
-        Swipe(host, 0, -20);
+        Swipe(host, "0 -20");
         Run(host, "wait 4");
         Assert.NotNull(GameObject.FindGameObjectWithTag("Nuke"));
         Assert.Equal(Puzzles.Deadby.nuke, host.Game.puzzles.deathby);
@@ -200,7 +200,7 @@ public class CampaignTests
         {
             Assert.Null(GameHost.Find("ButtonSkip"));
             if (attempt > 1) Run(host, "tap ButtonRestart", "wait 1");
-            Swipe(host, 20, -12);
+            Swipe(host, "20 -12");
             Run(host, "wait 4");
             Assert.Equal(attempt, host.Game.puzzles.attemptCounter, 1);
         }
@@ -214,12 +214,12 @@ public class CampaignTests
     public void EndLevelButtonsRestartHintAndGoToTheLevels()
     {
         GameHost host = PlayLevel(1, 2);
-        Swipe(host, 20, -12);
+        Swipe(host, "20 -12");
         Run(host, "wait 4", "tap ButtonHint", "wait 1");
         Assert.True(host.Game.puzzles.hintShow);
         Assert.Equal(BreakoutGameState.abouttoplay, host.Game.gameState);
         Assert.Equal(3, Bricks());
-        Swipe(host, 20, -12);
+        Swipe(host, "20 -12");
         Run(host, "wait 4", "tap ButtonLevels", "wait 1");
         Assert.Equal(BreakoutGame.currentlyInScreen.levelSelectionScreen, host.Game.currentlyIn);
         Assert.True(host.Game.levelSet.activeSelf);
@@ -229,7 +229,7 @@ public class CampaignTests
     public void NextWalksToTheNextIconAndStartsIt()
     {
         GameHost host = PlayLevel(1, 2);
-        Swipe(host, 0, 0);
+        Swipe(host);
         Run(host, "wait 8", "tap ButtonNext", "wait 4");
         Assert.Equal(3, host.Game.puzzles.levelPlayingCurrently);
         Assert.Equal(BreakoutGame.currentlyInScreen.playingLevel, host.Game.currentlyIn);
@@ -239,7 +239,7 @@ public class CampaignTests
     public void PauseHoldsTheBallAndMutesTheMusicUntilPlayResumes()
     {
         GameHost host = PlayLevel(1, 2);
-        Swipe(host, 0, 0);
+        Swipe(host);
         Run(host, "tap ButtonPause");
         Vector3 held = host.Game.ballObject.transform.position;
         Run(host, "wait 1");
@@ -258,7 +258,7 @@ public class CampaignTests
     {
         GameHost host = PlayLevel(4, 2);
         Assert.NotNull(GameHost.Find("ButtonRewind"));
-        Swipe(host, 0, 0);
+        Swipe(host);
         Run(host, "wait 0.5");
         float before = host.Game.rewindPoint;
         float z = host.Game.ballObject.transform.position.z;
@@ -280,12 +280,12 @@ public class CampaignTests
     public void TheBestPathIsShownAndTheLastAttemptReplayedAfterARestart()
     {
         GameHost host = PlayLevel(1, 2);
-        Swipe(host, 0, 0);
+        Swipe(host);
         Run(host, "wait 8", "tap ButtonRestart", "wait 1");
         Assert.NotEmpty(host.Game.puzzles.lastPathTrailInstances);
         Run(host, "tap ButtonShowBestPath", "wait 1");
         Assert.NotEmpty(host.Game.puzzles.pathTrailInstances);
-        Swipe(host, 0, 0);
+        Swipe(host);
         Run(host, "wait 3");
         Assert.All(host.Game.puzzles.lastPathTrailInstances, t => Assert.True(t == null || t.GetComponent<TrailRenderer>().sharedMaterial.color.a < 0.2f));
     }
@@ -294,7 +294,7 @@ public class CampaignTests
     public void NextAfterTheLastLevelOfTheLastSetShowsTheEndScreen()
     {
         GameHost host = PlayLevel(4, 18);
-        Swipe(host, 0, 0);
+        Swipe(host);
         Run(host, "wait 8", "tap ButtonNext");
         Assert.NotNull(host.Game.endScreenInstance);
         Assert.Equal("endTheme", AudioManager.SP.audio.clip.name);

@@ -20,7 +20,7 @@ public class PickupsTests
     static Block[] Bricks(int count) { return Enumerable.Range(1, count).Select(i => Get<Block>("Brick" + i)).ToArray(); }
 
     // the ball starts at (0, -12): a drag to (0, 0) sends it straight up the screen
-    static void Swipe(GameHost host, string to = "0 0") { Run(host, "press Ball", "move " + to, "release"); }
+    static void Swipe(GameHost host, string to = "0 0") { CampaignTests.Swipe(host, to); }
 
     [Fact]
     public void TheWarpPortalUnlocksTheHiddenSetShowsItAndReturnsToSetSelect()
