@@ -6,9 +6,9 @@ using Xunit;
 public class CampaignTests
 {
     /// <summary>Starts the game with these levels open and plays into one of them.</summary>
-    internal static GameHost PlayLevel(int set, int level, System.Action before = null)
+    internal static GameHost PlayLevel(int set, int level, System.Action before = null, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
     {
-        GameHost host = MenuTests.Start(before: h =>
+        GameHost host = MenuTests.Start(platform, before: h =>
         {
             PlayerPrefs.SetInt("Set_" + set + "_unlocked", 1);
             PlayerPrefs.SetInt("Set_" + set, 1);
@@ -226,6 +226,22 @@ public class CampaignTests
     }
 
     [Fact]
+    public void BackKeyStepsBackThroughTheCampaign()
+    {
+        GameHost host = PlayLevel(1, 2, platform: RuntimePlatform.Android);
+        Run(host, "key escape");
+        Assert.Equal(BreakoutGame.currentlyInScreen.playingPaused, host.Game.currentlyIn);
+        Assert.True(host.Game.pauseMenu.active);
+        Run(host, "key escape", "wait 1");
+        Assert.Equal(BreakoutGame.currentlyInScreen.levelSelectionScreen, host.Game.currentlyIn);
+        Run(host, "key escape");
+        Assert.Equal(BreakoutGame.currentlyInScreen.menuScreen, host.Game.currentlyIn);
+        Assert.NotNull(host.Game.setSet);
+        Run(host, "key escape");
+        Assert.Equal(BreakoutGame.currentlyInScreen.titleScreen, host.Game.currentlyIn);
+    }
+
+    [Fact]
     public void NextWalksToTheNextIconAndStartsIt()
     {
         GameHost host = PlayLevel(1, 2);
@@ -251,6 +267,20 @@ public class CampaignTests
         Assert.Equal(BreakoutGameState.playing, host.Game.gameState);
         Assert.InRange(host.Game.ballObject.rigidbody.velocity.magnitude, 14f, 15f);
         Assert.Equal(1f, AudioManager.SP.audio.volume);
+    }
+
+    [Fact]
+    public void ThePauseMenuRestartsTheLevelOrLeavesForLevelSelect()
+    {
+        GameHost host = PlayLevel(1, 2);
+        Swipe(host);
+        Run(host, "wait 1.5", "tap ButtonPause", "tap ButtonRestart", "wait 1");
+        Assert.Equal(0.7f, host.Game.puzzles.attemptCounter, 3);
+        Assert.Equal(BreakoutGameState.abouttoplay, host.Game.gameState);
+        Assert.Equal(3, Bricks());
+        Assert.False(host.Game.pauseMenu.active);
+        Run(host, "tap ButtonPause", "tap ButtonLevelSelect", "wait 1");
+        Assert.Equal(BreakoutGame.currentlyInScreen.levelSelectionScreen, host.Game.currentlyIn);
     }
 
     [Fact]

@@ -18,7 +18,7 @@ public class TrapsTests
         Assert.Equal(BreakoutGameState.paused, host.Game.gameState);
         Assert.Equal(death, host.Game.puzzles.deathby);
         LevelLost lost = Object.FindObjectOfType<LevelLost>();
-        Material art = death == Puzzles.Deadby.electricity ? lost.electricity : lost.blackhole;
+        Material art = death == Puzzles.Deadby.electricity ? lost.electricity : death == Puzzles.Deadby.blackhole ? lost.blackhole : lost.lost;
         Assert.Same(art, lost.deathArt.renderer.sharedMaterial);
     }
 
@@ -67,6 +67,11 @@ public class TrapsTests
         Assert.NotNull(blocking.transform.FindChild(host.Game.cross.name + "(Clone)"));
         Run(host, "move 12 0", "release");
         Assert.Same(blocking.transform, ball.parent);
+
+        // held with no swipe left, the sun is stuck and the level lost
+        Run(host, "wait 1");
+        Assert.Contains(Object.FindObjectsOfType<tk2dTextMesh>(), t => t.text == "Sun stuck! No swipes left.");
+        AssertLost(host, Puzzles.Deadby.lost);
     }
 
     [Fact]
