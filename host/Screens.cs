@@ -70,7 +70,7 @@ public static class Screens
         intro.ballSprite.transform.localPosition = toLocal * new Vector3(0, 1, 2);
         intro.createdLight = Make.Obj("CreatedLight", intro.ballSprite.transform);
         intro.createdLight.AddComponent<Light>();
-        string[] lines = { "In the beginning there was darkness...", "Then there was the Sun.", "And the bricks were naughty." };
+        string[] lines = { "In the beginning there was darkness...", "Then there was the Sun.", "And then came the bricks." };
         GameObject[] texts = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {

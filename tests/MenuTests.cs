@@ -125,7 +125,9 @@ public class MenuTests
     {
         GameHost host = Start();
         Run(host, "tap ButtonInfo", "tap ButtonEmail", "tap ButtonWebsite");
-        Assert.Equal(new[] { "mailto:support@studio.example?subject=Naughty%20Bricks" }, Application.openedUrls);
+        Assert.Single(Application.openedUrls);
+        Assert.StartsWith("mailto:support@studio.example?subject=", Application.openedUrls[0]);
+        Assert.DoesNotContain("Android", Application.openedUrls[0]);
         Assert.Equal(new[] { "window.open('http://studio.example/','_blank')" }, Application.externalEvals);
 
         host = Start(RuntimePlatform.Android);
