@@ -16,7 +16,7 @@ public class GameHost
     readonly RuntimePlatform platform;
     readonly bool freeVersion;
     IDictionary<string, object> lastPrefs = new Dictionary<string, object>();
-    int urlsShown, evalsShown, errorsShown;
+    int urlsShown, evalsShown, errorsShown, checkpointsShown, scoresShown;
     bool quitShown;
 
     public GameHost(TextWriter output, RuntimePlatform platform = RuntimePlatform.WindowsPlayer, bool freeVersion = false)
@@ -32,6 +32,7 @@ public class GameHost
     public void Start()
     {
         Engine.Reset();
+        checkpointsShown = TestFlightSDK.checkpoints.Count;
         Application.platform = platform;
         Engine.RegisterScene("TitleScene", MainScene.BuildTitleScene);
         Engine.RegisterScene("*", () => MainScene.BuildMainScene(freeVersion));
@@ -212,6 +213,8 @@ public class GameHost
         if (changed.Count > 0) output.WriteLine("saved: " + string.Join(" ", changed));
         lastPrefs = prefs;
 
+        for (; checkpointsShown < TestFlightSDK.checkpoints.Count; checkpointsShown++) output.WriteLine("checkpoint: " + TestFlightSDK.checkpoints[checkpointsShown]);
+        for (; scoresShown < Social.reportedScores.Count; scoresShown++) output.WriteLine("leaderboard: " + Social.reportedScores[scoresShown]);
         for (; urlsShown < Application.openedUrls.Count; urlsShown++) output.WriteLine("opened link: " + Application.openedUrls[urlsShown]);
         for (; evalsShown < Application.externalEvals.Count; evalsShown++) output.WriteLine("page script: " + Application.externalEvals[evalsShown]);
         foreach (var error in Engine.errors.Skip(errorsShown).GroupBy(e => e.Message + " at " + e.TargetSite))

@@ -100,6 +100,6 @@ public class Achievements : MonoBehaviour
             }
             total += best;
         }
-        Debug.Log("Leaderboard Set_" + set + ": " + total + " (rocks hit " + rocksHit + ", brick chats " + brickChat + ", brick scares " + brickScare + ")");
+        Social.ReportScore(total, "Set_" + set, null);
     }
 }

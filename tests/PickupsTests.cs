@@ -198,7 +198,7 @@ public class PickupsTests
         string checkpoint = TestFlightSDK.checkpoints.Single();
         Assert.StartsWith("Completed Episode 1, Level 15. With a ", checkpoint);
         // the set's score: its levels' best scores, this one at the score it was won with
-        Assert.Contains(Engine.log, l => l.StartsWith("Leaderboard Set_1: " + checkpoint.Split(' ').Last().TrimEnd('.') + " "));
+        Assert.Equal("Set_1: " + checkpoint.Split(' ').Last().TrimEnd('.'), Social.reportedScores.Single());
 
         Run(host, "tap ButtonLevels", "wait 1", "tap ButtonBack", "wait 1");
         // a supernova (5) counts 3

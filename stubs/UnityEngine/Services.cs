@@ -168,6 +168,7 @@ namespace UnityEngine
             loadedLevelNameValue = "";
             openedUrls.Clear();
             externalEvals.Clear();
+            Social.reportedScores.Clear();
             quitRequested = false;
         }
     }
@@ -213,6 +214,17 @@ namespace UnityEngine
             log.Add(line);
             if (log.Count > 2000) log.RemoveRange(0, 1000);
             if (onLog != null) onLog(line);
+        }
+    }
+
+    /// <summary>Unity's social platform (leaderboards). Nothing is sent anywhere: the scores are kept for the host to print.</summary>
+    public static partial class Social
+    {
+        public static readonly List<string> reportedScores = new List<string>();
+        public static void ReportScore(long score, string board, Action<bool> callback)
+        {
+            reportedScores.Add(board + ": " + score);
+            if (callback != null) callback(false);
         }
     }
 
