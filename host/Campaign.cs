@@ -133,6 +133,14 @@ public static class Campaign
         }
     }
 
+    static void Tutorial(Transform level, string name, string text, float z, bool hint)
+    {
+        TutorialText tutorial = Make.Text(name, level, 12, 1, z, text).gameObject.AddComponent<TutorialText>();
+        tutorial.tag = "Tutorial Text";
+        tutorial.type = TutorialText.tutType.text;
+        tutorial.hintText = hint;
+    }
+
     /// <summary>
     /// A level: the ball's start, the "Level Setup" (its own background and walls, off while the level is
     /// open as puzzle mode leaves it), and its bricks.
@@ -158,6 +166,9 @@ public static class Campaign
         Make.Box(Make.Obj("Wall_Left", setup.transform, -32, 0, 0), 2, 4, 60).enabled = false;
         Make.Box(Make.Obj("Wall_Right", setup.transform, 32, 0, 0), 2, 4, 60).enabled = false;
 
+        // the level's hint, shown after the hint button restarts it; the first levels also say how to play
+        Tutorial(t, "HintText", "Aim straight up", -6, true);
+        if (set == 1 && number <= 2) Tutorial(t, "TutorialText", "Drag from the sun and let go", -8, false);
         if (!Elements.Build(level, set, number))
         {
             // a column: a shot straight up breaks the first, falls back onto the one under the start,

@@ -193,8 +193,8 @@ public class GameHost
             output.WriteLine(line);
         }
         List<string> texts = UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()
-            .Where(t => t.text != "" && t.renderer != null && t.renderer.enabled && OnScreen(t))
-            .GroupBy(t => t.text).Select(g => g.Count() > 1 ? g.Key + " (x" + g.Count() + ")" : g.Key).ToList();
+            .Where(t => t.shownText != "" && t.shownColor.a > 0.05f && t.renderer != null && t.renderer.enabled && OnScreen(t))
+            .GroupBy(t => t.shownText).Select(g => g.Count() > 1 ? g.Key + " (x" + g.Count() + ")" : g.Key).ToList();
         if (texts.Count > 0) output.WriteLine("texts: " + string.Join(" | ", texts));
         List<string> buttons = UnityEngine.Object.FindObjectsOfType<Collider>()
             .Where(c => c.enabled && (c.CompareTag("UI_Button") || c.CompareTag("Set_Button") || c.CompareTag("Level Button") || c.CompareTag("Rate Button")) && OnScreen(c))

@@ -116,6 +116,8 @@ public class CampaignTests
         Assert.Contains(Object.FindObjectsOfType<tk2dTextMesh>(), t => t.text.Contains("Destroy all Bricks in"));
         Run(host, "wait 2");
         Assert.Equal(3, Bricks());
+        Assert.NotNull(GameObject.Find("TutorialText"));
+        Assert.Null(GameObject.Find("HintText"));
         // slightly off straight up: the level's cheat angle snaps it
         Swipe(host, "0.4 0");
         Assert.Equal(BreakoutGameState.playing, host.Game.gameState);
@@ -217,6 +219,7 @@ public class CampaignTests
         Swipe(host, "20 -12");
         Run(host, "wait 4", "tap ButtonHint", "wait 1");
         Assert.True(host.Game.puzzles.hintShow);
+        Assert.NotNull(GameObject.Find("HintText"));
         Assert.Equal(BreakoutGameState.abouttoplay, host.Game.gameState);
         Assert.Equal(3, Bricks());
         Swipe(host, "20 -12");
