@@ -175,6 +175,9 @@ public class GameHost
         Engine.Run(0.2f);
     }
 
+    /// <summary>The tags of the level's objects that BreakoutGame lets a finger touch.</summary>
+    static readonly string[] LevelTags = { "Pickup", "Movable", "MoveRotatable", "Dragable", "forcefield", "PowerupHolder", "BlackHole", "BlackHoleToggler", "ElectricityToggler", "Rotate Toggle", "SlipStreamToggle" };
+
     static bool OnScreen(Component c)
     {
         Vector3 v = Camera.main.WorldToViewportPoint(c.transform.position);
@@ -200,6 +203,13 @@ public class GameHost
             .Where(c => c.enabled && (c.CompareTag("UI_Button") || c.CompareTag("Set_Button") || c.CompareTag("Level Button") || c.CompareTag("Rate Button")) && OnScreen(c))
             .Select(c => c.name.Replace("(Clone)", "")).Distinct().ToList();
         if (buttons.Count > 0) output.WriteLine("buttons: " + string.Join(" ", buttons));
+        List<string> touchable = UnityEngine.Object.FindObjectsOfType<Collider>()
+            .Where(c => c.enabled && LevelTags.Contains(c.tag) && OnScreen(c))
+            .Select(c => c.name.Replace("(Clone)", "")).Distinct().ToList();
+        if (touchable.Count > 0) output.WriteLine("touchable: " + string.Join(" ", touchable));
+        if (game && game.ballObject) output.WriteLine("ball at: " + Format(game.ballObject.transform.position.x) + " " + Format(game.ballObject.transform.position.z));
+        LevelLost lost = UnityEngine.Object.FindObjectOfType<LevelLost>();
+        if (lost) output.WriteLine("lost screen art: " + lost.deathArt.renderer.sharedMaterial.name);
         if (GUI.labels.Count > 0) output.WriteLine("gui: " + string.Join(" | ", GUI.labels.Values));
 
         IDictionary<string, object> prefs = PlayerPrefs.All;
