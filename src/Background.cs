@@ -19,10 +19,6 @@ public class Background : MonoBehaviour
     public void BackgroundSwitch(int background)
     {
         currentBackground = background;
-        if (backgroundIds == null || backgroundMaterials == null)
-        {
-            return;
-        }
         for (int i = 0; i < backgroundIds.Length && i < backgroundMaterials.Length; i++)
         {
             if (backgroundIds[i] == background && backgroundMaterials[i] != null)

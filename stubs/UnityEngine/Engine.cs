@@ -76,7 +76,7 @@ namespace UnityEngine
             {
                 foreach (GameObject go in scene.ToArray())
                 {
-                    if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
+                    if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
                 }
                 Application.loadedLevelNameValue = name;
             }

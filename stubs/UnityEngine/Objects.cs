@@ -36,12 +36,6 @@ namespace UnityEngine
         {
             if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj)
-        {
-            GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
-        }
         public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, null); }
@@ -61,13 +55,11 @@ namespace UnityEngine
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public partial class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool isAsset;
-        [NonSerialized] internal bool keepOnLoad;
         [NonSerialized] internal bool activeSelfValue = true;
         [NonSerialized] Transform transformValue;
         public string tag = "Untagged";
@@ -206,7 +198,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in Engine.SceneObjects())
@@ -223,15 +214,6 @@ namespace UnityEngine
                 if (go.tag == tag && go.activeInHierarchy) list.Add(go);
             }
             return list.ToArray();
-        }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>().mesh = new Mesh();
-            go.AddComponent<MeshRenderer>();
-            if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
-            else go.AddComponent<BoxCollider>();
-            return go;
         }
     }
 
@@ -274,14 +256,11 @@ namespace UnityEngine
                 Engine.EnabledChanged(this, value);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
     }
 
     public partial class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool awoken, started;
-        public bool useGUILayout = true;
-
         public static void print(object message) { Debug.Log(message); }
 
         /// <summary>Runs the routine up to its first yield at once, as Unity does.</summary>
@@ -293,10 +272,8 @@ namespace UnityEngine
             object[] args = m.GetParameters().Length == 1 ? new[] { value } : null;
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
@@ -311,7 +288,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed partial class WaitForFixedUpdate : YieldInstruction { }
-    public sealed partial class WaitForEndOfFrame : YieldInstruction { }
 
     /// <summary>A running coroutine: a stack of routines, the innermost on top.</summary>
     public sealed partial class Coroutine : YieldInstruction
@@ -331,8 +307,6 @@ namespace UnityEngine
         internal Action onDone;
         public float progress { get { return progressValue; } }
         public bool isDone { get { return progressValue >= 1f; } }
-        public bool allowSceneActivation = true;
-        public int priority;
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

@@ -129,8 +129,6 @@ namespace UnityEngine
         }
     }
 
-    public partial class MeshCollider : BoxCollider { }
-
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     public partial class Rigidbody : Component
@@ -146,7 +144,6 @@ namespace UnityEngine
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
@@ -172,9 +169,6 @@ namespace UnityEngine
             float fade = radius > 0f ? 1f - dist / radius : 1f;
             AddForce(d.normalized * force * fade, mode == ForceMode.Force ? ForceMode.Impulse : mode);
         }
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
-        public bool IsSleeping() { return velocity == Vector3.zero && angularVelocity == Vector3.zero; }
     }
 
     public partial struct RaycastHit

@@ -19,7 +19,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float fixedTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaled; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get { return timeScaleValue; } set { timeScaleValue = Math.Max(0f, value); } }
 
@@ -60,14 +59,12 @@ namespace UnityEngine
     /// </summary>
     public static partial class Input
     {
-        static bool pointerDown, pointerWasDown, pointerPressed, pointerReleased;
+        static bool pointerDown, pointerPressed, pointerReleased;
         static Vector3 pointer, lastPointer;
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> releaseNext = new HashSet<KeyCode>();
 
-        public static bool multiTouchEnabled = true;
         public static Vector3 mousePosition { get { return pointer; } }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
         static bool TouchPlatform
         {
             get { return Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer; }
@@ -81,10 +78,6 @@ namespace UnityEngine
             return new Touch { fingerId = 0, position = pointer, deltaPosition = pointer - lastPointer, deltaTime = Time.deltaTime, tapCount = 1, phase = phase };
         }
         public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
-        public static bool GetMouseButton(int button) { return button == 0 && pointerDown; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && pointerPressed; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && pointerReleased; }
-        public static bool GetButton(string name) { return name == "Fire1" ? pointerDown : held.Contains(KeyCode.Space) && name == "Jump"; }
         public static bool GetButtonDown(string name) { return name == "Fire1" && pointerPressed; }
         public static bool GetButtonUp(string name) { return name == "Fire1" && pointerReleased; }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
@@ -93,7 +86,6 @@ namespace UnityEngine
         public static bool GetKey(string key) { return GetKey(KeyFromName(key)); }
         public static bool GetKeyDown(string key) { return GetKeyDown(KeyFromName(key)); }
         public static bool GetKeyUp(string key) { return GetKeyUp(KeyFromName(key)); }
-        public static bool anyKeyDown { get { return pressed.Count > 0 || pointerPressed; } }
 
         public static KeyCode KeyFromName(string key)
         {
@@ -123,7 +115,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             pointerPressed = pointerReleased = false;
-            pointerWasDown = pointerDown;
             lastPointer = pointer;
             pressed.Clear();
             released.Clear();
@@ -132,7 +123,7 @@ namespace UnityEngine
         }
         internal static void Reset()
         {
-            pointerDown = pointerWasDown = pointerPressed = pointerReleased = false;
+            pointerDown = pointerPressed = pointerReleased = false;
             pointer = lastPointer = Vector3.zero;
             held.Clear(); pressed.Clear(); released.Clear(); releaseNext.Clear();
         }
@@ -146,20 +137,15 @@ namespace UnityEngine
         /// <summary>The host sets it, as the device the game runs on would.</summary>
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate = -1;
-        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; } }
         public static string loadedLevelName { get { return loadedLevelNameValue; } }
-        public static bool isLoadingLevel { get; internal set; }
         /// <summary>What the game asked of the device, for the host to print: links, page scripts, quits.</summary>
         public static readonly List<string> openedUrls = new List<string>();
         public static readonly List<string> externalEvals = new List<string>();
         public static bool quitRequested;
 
-        public static void LoadLevel(string name) { Engine.LoadScene(name, false); }
-        public static void LoadLevelAdditive(string name) { Engine.LoadScene(name, true); }
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadAsync(name, false); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.LoadAsync(name, true); }
         public static float GetStreamProgressForLevel(string name) { return Engine.HasScene(name) ? 1f : 0f; }
-        public static bool CanStreamedLevelBeLoaded(string name) { return Engine.HasScene(name); }
         public static void OpenURL(string url) { openedUrls.Add(url); }
         public static void ExternalEval(string script) { externalEvals.Add(script); }
         public static void Quit() { quitRequested = true; }
@@ -181,7 +167,6 @@ namespace UnityEngine
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
@@ -194,7 +179,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Engine.Write(message == null ? "Null" : message.ToString()); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log("Error: " + message); }
         public static void LogException(Exception e)
         {
@@ -232,13 +216,11 @@ namespace UnityEngine
     {
         public static int width = 1024;
         public static int height = 768;
-        public static float dpi = 160f;
     }
 
     public static partial class SystemInfo
     {
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static string deviceModel { get { return "host"; } }
     }
 
     public partial class GUIStyleState
