@@ -23,7 +23,12 @@ public class MenuTests
     [Fact]
     public void StartShowsTheTitleMenuWithItsThemeAndTheHudHidden()
     {
-        GameHost host = Start();
+        PlayerPrefs.DeleteAll();
+        StringWriter shown = new StringWriter();
+        GameHost host = new GameHost(shown);
+        host.Start();
+        // the first scene shows its loading strings while the main scene loads
+        Assert.Contains("loading: ", shown.ToString());
         Assert.Equal(BreakoutGame.currentlyInScreen.titleScreen, host.Game.currentlyIn);
         Assert.Equal("titleTheme", AudioManager.SP.audio.clip.name);
         Assert.True(AudioManager.SP.audio.isPlaying);
