@@ -75,7 +75,9 @@ public class AudioManager : MonoBehaviour
     {
         audio.loop = loop;
         audio.pitch = 1f;
-        audio.volume = muted ? 0f : masterMusicVolume;
+        // A theme starts at the music volume, even if a pause menu left without resuming had muted it.
+        muted = false;
+        audio.volume = masterMusicVolume;
         if (!restart && audio.clip == clip && audio.isPlaying)
         {
             return;

@@ -170,7 +170,7 @@ public class Portals : MonoBehaviour
 					teleportee.rigidbody.velocity = relativePosition.normalized;
 				}
 			}
-			// Mirror of the A-to-B branch; here the relaunch threshold is 25.
+			// Mirror of the A-to-B branch.
 			if (teleportTo == 1 && this.canTeleportB && teleportee.tag == "Player")
 			{
 				BreakoutGame.SP.puzzles.AddPointToBestPath(false);
@@ -224,7 +224,7 @@ public class Portals : MonoBehaviour
 				Debug.Log("ball trail = true");
 				BreakoutGame.SP.paddleActive = false;
 				this.uses--;
-				if (component2.totalVelocity < 25f && relativePosition != Vector3.zero)
+				if (component2.totalVelocity < 5f && relativePosition != Vector3.zero)
 				{
 					component2.dragSpeed = 1f;
 					component2.ballSpeed = 15f;

@@ -284,6 +284,9 @@ public class CampaignTests
         Assert.False(host.Game.pauseMenu.active);
         Run(host, "tap ButtonPause", "tap ButtonLevelSelect", "wait 1");
         Assert.Equal(BreakoutGame.currentlyInScreen.levelSelectionScreen, host.Game.currentlyIn);
+        // the next level's theme starts at the music volume, not muted by the pause left behind
+        Run(host, "tap LevelIcon2", "wait 3");
+        Assert.Equal(1f, AudioManager.SP.audio.volume);
     }
 
     [Fact]

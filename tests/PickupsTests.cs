@@ -107,6 +107,14 @@ public class PickupsTests
         Assert.False(bricks[1].gameObject.activeSelf);
         Assert.Equal(score + 200, host.Game.score);
         Assert.True(bricks[3].gameObject.activeSelf);
+
+        // a tapped brick is loose while it staggers: the blast pushes it as a force over one physics step
+        host = Play(12);
+        Transform loose = GameHost.Find("Brick2").transform;
+        Vector3 from = loose.position;
+        Run(host, "tap Brick2");
+        Swipe(host);
+        Assert.InRange(Vector3.Distance(from, loose.position), 1, 10);
     }
 
     [Fact]

@@ -42,6 +42,13 @@ public class TrapsTests
         Assert.True(host.Game.puzzles.currentlyInWinScreen);
         Assert.Null(GameHost.Find("PortalA"));
         Assert.Null(GameHost.Find("PortalB"));
+
+        // into B, the ball leaves A on the course it came in with
+        host = Play(5);
+        Swipe(host, "-12 4");
+        Run(host, "wait 1.5");
+        Vector3 velocity = host.Game.ballObject.rigidbody.velocity;
+        Assert.True(velocity.x < -5 && velocity.z > 5, velocity.ToString());
     }
 
     [Fact]

@@ -167,7 +167,7 @@ namespace UnityEngine
             float dist = d.magnitude;
             if (radius > 0f && dist > radius) return;
             float fade = radius > 0f ? 1f - dist / radius : 1f;
-            AddForce(d.normalized * force * fade, mode == ForceMode.Force ? ForceMode.Impulse : mode);
+            AddForce(d.normalized * force * fade, mode);
         }
     }
 
