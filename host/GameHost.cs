@@ -42,7 +42,8 @@ public class GameHost
         {
             Engine.Frame(FrameTime);
             tk2dTextMesh loading = UnityEngine.Object.FindObjectOfType<tk2dTextMesh>();
-            if (loading && loading.text != shown) output.WriteLine("loading: " + (shown = loading.text));
+            // in the frame the main scene loads, the text found is one of the main scene's
+            if (Application.loadedLevelName == "TitleScene" && loading && loading.text != shown) output.WriteLine("loading: " + (shown = loading.text));
         }
         Engine.Run(1f);
         Report();
@@ -57,6 +58,12 @@ public class GameHost
         if (words.Length == 0) return true;
         string command = words[0].ToLowerInvariant();
         string rest = line.Trim().Substring(words[0].Length).Trim();
+        KeyCode key = KeyCode.None;
+        if ((command == "key" || command == "hold" || command == "let") && (key = Key(rest)) == KeyCode.None)
+        {
+            output.WriteLine(command + " takes a key: " + command + " escape|menu|space");
+            return true;
+        }
         switch (command)
         {
             case "tap":
@@ -82,26 +89,27 @@ public class GameHost
                 break;
             case "drag":
                 // drag NAME X Z: press on the object, move to the point of the play plane, release
-                if (words.Length < 4) { output.WriteLine("drag takes an object and a point: drag NAME X Z"); return true; }
+                Vector3? to = words.Length < 4 ? null : Point(words[words.Length - 2] + " " + words[words.Length - 1]);
+                if (to == null) { output.WriteLine("drag takes an object and a point: drag NAME X Z"); return true; }
                 string name = string.Join(" ", words.Skip(1).Take(words.Length - 3));
                 if (!Press(name)) return true;
                 Engine.Run(0.1f);
-                MoveTo(Where(words[words.Length - 2] + " " + words[words.Length - 1]).Value);
+                MoveTo(to.Value);
                 Input.PointerUp();
                 Engine.Frame(FrameTime);
                 Engine.Run(0.5f);
                 break;
             case "key":
-                Input.KeyTap(Key(rest));
+                Input.KeyTap(key);
                 Engine.Frame(FrameTime);
                 Engine.Run(0.5f);
                 break;
             case "hold":
-                Input.KeyDown(Key(rest));
+                Input.KeyDown(key);
                 Engine.Frame(FrameTime);
                 break;
             case "let":
-                Input.KeyUp(Key(rest));
+                Input.KeyUp(key);
                 Engine.Frame(FrameTime);
                 break;
             case "wait":
@@ -121,20 +129,28 @@ public class GameHost
     static KeyCode Key(string name)
     {
         KeyCode key = Input.KeyFromName(name);
-        return key != KeyCode.None ? key : (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+        if (key == KeyCode.None) Enum.TryParse(name, true, out key);
+        return key;
     }
 
-    /// <summary>An object by name (one that can be touched), or a point "X Z" of the play plane.</summary>
-    Vector3? Where(string what)
+    /// <summary>A point "X Z" of the play plane, where the finger's ray meets the background the game reads touches from.</summary>
+    static Vector3? Point(string what)
     {
         string[] parts = what.Split(' ');
         float x, z;
         if (parts.Length == 2 && float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
             && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out z))
         {
-            // where the finger's ray meets the background the game reads touches from
             return new Vector3(x, GameObject.Find("BackgroundLogic").transform.position.y, z);
         }
+        return null;
+    }
+
+    /// <summary>An object by name (one that can be touched), or a point "X Z" of the play plane.</summary>
+    Vector3? Where(string what)
+    {
+        Vector3? point = Point(what);
+        if (point != null) return point;
         Collider target = Find(what);
         if (target == null)
         {
@@ -208,6 +224,18 @@ public class GameHost
             .Select(c => c.name.Replace("(Clone)", "")).Distinct().ToList();
         if (touchable.Count > 0) output.WriteLine("touchable: " + string.Join(" ", touchable));
         if (game && game.ballObject) output.WriteLine("ball at: " + Format(game.ballObject.transform.position.x) + " " + Format(game.ballObject.transform.position.z));
+        if (game && game.puzzles)
+        {
+            List<GameObject> best = game.puzzles.pathTrailInstances.Where(p => p).ToList(), last = game.puzzles.lastPathTrailInstances.Where(p => p).ToList();
+            if (best.Count > 0) output.WriteLine("best path: " + best.Count + " trails");
+            if (last.Count > 0) output.WriteLine("last path: " + last.Count + " trails at opacity " + Format(last[0].renderer.material.color.a));
+        }
+        List<string> portals = UnityEngine.Object.FindObjectsOfType<PortalAB>().Where(p => p.collider.enabled && OnScreen(p)).Select(p => p.name).ToList();
+        if (portals.Count > 0) output.WriteLine("portals open: " + string.Join(" ", portals));
+        List<string> crosses = UnityEngine.Object.FindObjectsOfType<tk2dSprite>().Where(c => c.name == "Cross(Clone)" && c.transform.parent).Select(c => c.transform.parent.name).ToList();
+        if (crosses.Count > 0) output.WriteLine("cross on: " + string.Join(" ", crosses));
+        List<string> streams = UnityEngine.Object.FindObjectsOfType<SlipStreamStart>().Where(OnScreen).Select(c => c.name + " " + Facing(c.transform.forward)).ToList();
+        if (streams.Count > 0) output.WriteLine("slipstreams facing: " + string.Join(" | ", streams));
         LevelLost lost = UnityEngine.Object.FindObjectOfType<LevelLost>();
         if (lost) output.WriteLine("lost screen art: " + lost.deathArt.renderer.sharedMaterial.name);
         if (GUI.labels.Count > 0) output.WriteLine("gui: " + string.Join(" | ", GUI.labels.Values));
@@ -237,6 +265,13 @@ public class GameHost
             quitShown = true;
             output.WriteLine("the game quit");
         }
+    }
+
+    /// <summary>Up, down, left or right the screen, whichever the direction is nearest.</summary>
+    static string Facing(Vector3 direction)
+    {
+        if (Mathf.Abs(direction.x) > Mathf.Abs(direction.z)) return direction.x > 0 ? "right" : "left";
+        return direction.z > 0 ? "up" : "down";
     }
 
     static string Format(object value)

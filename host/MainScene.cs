@@ -15,8 +15,10 @@ public static class MainScene
         TitleScene title = Make.Obj("TitleScene").AddComponent<TitleScene>();
         title.loadingText = Make.Text("LoadingText", null, 0, 5, -5).gameObject;
         title.loadingbar = Make.Visual("LoadingBar", null, 0, 5, -8);
-        title.loadingStrings = new[] { "Warming up the sun...", "Stacking the bricks...", "Polishing the portals...", "Charging the electricity..." };
+        title.loadingStrings = LoadingStrings;
     }
+
+    public static readonly string[] LoadingStrings = { "Warming up the sun...", "Stacking the bricks...", "Polishing the portals...", "Charging the electricity..." };
 
     /// <summary>The main scene: BreakoutGame on the camera and everything its scripts look up.</summary>
     public static void BuildMainScene(bool freeVersion)

@@ -16,7 +16,12 @@ public static class Program
         bool free = false;
         for (int i = 0; i < args.Length; i++)
         {
-            if (args[i] == "--platform" && i + 1 < args.Length) platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i], true);
+            if (args[i] == "--platform" && i + 1 < args.Length)
+            {
+                RuntimePlatform named;
+                if (Enum.TryParse(args[++i], true, out named)) platform = named;
+                else Console.WriteLine("--platform takes a device: " + string.Join(", ", Enum.GetNames(typeof(RuntimePlatform))));
+            }
             else if (args[i] == "--free") free = true;
             else if (args[i] == "--log") Engine.onLog = line => Console.WriteLine("log: " + line);
             else { Console.Error.WriteLine("options: --platform NAME, --free, --log"); return 2; }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,9 +7,9 @@ using Xunit;
 public class CampaignTests
 {
     /// <summary>Starts the game with these levels open and plays into one of them.</summary>
-    internal static GameHost PlayLevel(int set, int level, System.Action before = null, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
+    internal static GameHost PlayLevel(int set, int level, System.Action before = null, RuntimePlatform platform = RuntimePlatform.WindowsPlayer, TextWriter output = null)
     {
-        GameHost host = MenuTests.Start(platform, before: h =>
+        GameHost host = MenuTests.Start(platform, output: output, before: h =>
         {
             PlayerPrefs.SetInt("Set_" + set + "_unlocked", 1);
             PlayerPrefs.SetInt("Set_" + set, 1);
@@ -24,6 +25,14 @@ public class CampaignTests
     {
         foreach (string command in commands) Assert.True(host.Execute(command), command);
         Assert.Empty(Engine.errors);
+    }
+
+    /// <summary>Runs the commands and returns what the host printed for them.</summary>
+    internal static string Shown(GameHost host, StringWriter output, params string[] commands)
+    {
+        output.GetStringBuilder().Clear();
+        Run(host, commands);
+        return output.ToString();
     }
 
     /// <summary>Drag from the ball towards the point and let go.</summary>
@@ -315,15 +324,15 @@ public class CampaignTests
     [Fact]
     public void TheBestPathIsShownAndTheLastAttemptReplayedAfterARestart()
     {
-        GameHost host = PlayLevel(1, 2);
+        StringWriter output = new StringWriter();
+        GameHost host = PlayLevel(1, 2, output: output);
         Swipe(host);
-        Run(host, "wait 8", "tap ButtonRestart", "wait 1");
-        Assert.NotEmpty(host.Game.puzzles.lastPathTrailInstances);
-        Run(host, "tap ButtonShowBestPath", "wait 1");
-        Assert.NotEmpty(host.Game.puzzles.pathTrailInstances);
-        Swipe(host);
-        Run(host, "wait 3");
-        Assert.All(host.Game.puzzles.lastPathTrailInstances, t => Assert.True(t == null || t.GetComponent<TrailRenderer>().sharedMaterial.color.a < 0.2f));
+        Assert.Contains("last path: 1 trails at opacity 0.2\n", Shown(host, output, "wait 8", "tap ButtonRestart", "wait 1").Replace("\r", ""));
+        Assert.Contains("best path: 1 trails", Shown(host, output, "tap ButtonShowBestPath", "wait 1"));
+        Assert.DoesNotContain("best path", Shown(host, output, "tap ButtonShowBestPath"));
+        // the first hit fades the replayed path out, then it goes
+        Assert.Contains("last path: 1 trails at opacity 0.1", Shown(host, output, "press Ball", "move 0 0", "release", "wait 0.3"));
+        Assert.DoesNotContain("last path", Shown(host, output, "wait 3"));
     }
 
     [Fact]

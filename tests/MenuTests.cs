@@ -1,14 +1,15 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 1-7 (start and menus) through the host's scene, driven as a player would.</summary>
 public class MenuTests
 {
-    internal static GameHost Start(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, bool free = false, System.Action<GameHost> before = null)
+    internal static GameHost Start(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, bool free = false, System.Action<GameHost> before = null, TextWriter output = null)
     {
         PlayerPrefs.DeleteAll();
-        GameHost host = new GameHost(TextWriter.Null, platform, free);
+        GameHost host = new GameHost(output ?? TextWriter.Null, platform, free);
         if (before != null) before(host);
         host.Start();
         return host;
@@ -23,12 +24,12 @@ public class MenuTests
     [Fact]
     public void StartShowsTheTitleMenuWithItsThemeAndTheHudHidden()
     {
-        PlayerPrefs.DeleteAll();
         StringWriter shown = new StringWriter();
-        GameHost host = new GameHost(shown);
-        host.Start();
-        // the first scene shows its loading strings while the main scene loads
-        Assert.Contains("loading: ", shown.ToString());
+        GameHost host = Start(output: shown);
+        // the first scene shows its loading strings while the main scene loads, and only those
+        string[] loading = shown.ToString().Split('\n').Where(l => l.StartsWith("loading: ")).Select(l => l.Substring(9).TrimEnd('\r')).ToArray();
+        Assert.NotEmpty(loading);
+        Assert.All(loading, text => Assert.Contains(text, MainScene.LoadingStrings));
         Assert.Equal(BreakoutGame.currentlyInScreen.titleScreen, host.Game.currentlyIn);
         Assert.Equal("titleTheme", AudioManager.SP.audio.clip.name);
         Assert.True(AudioManager.SP.audio.isPlaying);
@@ -38,6 +39,17 @@ public class MenuTests
         Assert.False(host.Game.pauseMenu.scoreText.gameObject.activeSelf);
         Assert.NotNull(GameHost.Find("ButtonCampaign"));
         Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void AMistypedCommandIsAnsweredWithWhatItTakesAndTheHostGoesOn()
+    {
+        StringWriter shown = new StringWriter();
+        GameHost host = Start(output: shown);
+        shown.GetStringBuilder().Clear();
+        Run(host, "key foo", "drag ButtonOptions a b");
+        Assert.Equal("key takes a key: key escape|menu|space\ndrag takes an object and a point: drag NAME X Z\n", shown.ToString().Replace("\r", ""));
+        Assert.Equal(BreakoutGame.currentlyInScreen.titleScreen, host.Game.currentlyIn);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -69,13 +70,10 @@ public class MoversTests
     [Fact]
     public void TappingTheSlipStreamToggleTurnsBothStreamsRound()
     {
-        GameHost host = Play(10);
-        Run(host, "tap SlipStreamButton");
-        Assert.Equal(-1, Get("SlipStream1").forward.z, 3);
-        Assert.Equal(-1, Get("SlipStream2").forward.z, 3);
-        Run(host, "tap SlipStreamButton");
-        Assert.Equal(1, Get("SlipStream1").forward.z, 3);
-        Assert.Equal(1, Get("SlipStream2").forward.z, 3);
+        StringWriter output = new StringWriter();
+        GameHost host = CampaignTests.PlayLevel(1, 10, output: output);
+        Assert.Contains("slipstreams facing: SlipStream1 down | SlipStream2 down", CampaignTests.Shown(host, output, "tap SlipStreamButton"));
+        Assert.Contains("slipstreams facing: SlipStream1 up | SlipStream2 up", CampaignTests.Shown(host, output, "tap SlipStreamButton"));
     }
 
     [Fact]

@@ -178,9 +178,10 @@ public class PickupsTests
         Vector3 ball = host.Game.ballObject.transform.position;
         Assert.True(Vector3.Dot(brick.pupilL.position - brick.eyeL.position, ball - brick.eyeL.position) > 0);
 
-        Run(host, "press Ball", "move 0 0", "wait 6");
+        // the first taunt comes 2-5 s into the hold, the next 3-8 s later: let go before that one can talk over the scare
+        Run(host, "press Ball", "move 0 0", "wait 5");
         Assert.True(PlayerPrefs.HasKey("tauntNumer"));
-        Run(host, "wait 1", "release", "wait 1");
+        Run(host, "release", "wait 1");
         Assert.True(Achievements.SP.brickScare >= 1);
     }
 

@@ -1,10 +1,11 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 23-27 (portals, gravity traps, electricity, black holes, force fields) in set 1 levels 5-9, played as a player would.</summary>
 public class TrapsTests
 {
-    static GameHost Play(int level) { return CampaignTests.PlayLevel(1, level); }
+    static GameHost Play(int level, TextWriter output = null) { return CampaignTests.PlayLevel(1, level, output: output); }
 
     static void Run(GameHost host, params string[] commands) { CampaignTests.Run(host, commands); }
 
@@ -25,7 +26,9 @@ public class TrapsTests
     [Fact]
     public void TheBallEnteringAPortalLeavesFromTheOtherAndThePairClosesWhenItsUsesRunOut()
     {
-        GameHost host = Play(5);
+        StringWriter output = new StringWriter();
+        GameHost host = Play(5, output);
+        Assert.Contains("portals open: PortalA PortalB", output.ToString());
         Portals portals = Object.FindObjectOfType<Portals>();
         Vector3 exit = portals.portalBottomB.position;
         Assert.Equal(1, portals.uses);
@@ -38,10 +41,8 @@ public class TrapsTests
         Assert.Equal(0, portals.uses);
 
         // through B it breaks the brick above; the rings shrink and go
-        Run(host, "wait 1");
+        Assert.DoesNotContain("portals open", CampaignTests.Shown(host, output, "wait 1"));
         Assert.True(host.Game.puzzles.currentlyInWinScreen);
-        Assert.Null(GameHost.Find("PortalA"));
-        Assert.Null(GameHost.Find("PortalB"));
 
         // into B, the ball leaves A on the course it came in with
         host = Play(5);
@@ -54,7 +55,8 @@ public class TrapsTests
     [Fact]
     public void AGravityTrapHoldsTheBallAtItsCentreUntilASwipeAndABlockingTrapShowsTheCross()
     {
-        GameHost host = Play(6);
+        StringWriter output = new StringWriter();
+        GameHost host = Play(6, output);
         GravityTrap trap = Get<GravityTrap>("GravityTrap"), blocking = Get<GravityTrap>("GravityTrapBlocking");
         Swipe(host);
         Run(host, "wait 1");
@@ -70,8 +72,7 @@ public class TrapsTests
         Assert.InRange(ball.localPosition.magnitude, 0, 0.25f);
 
         // the swipe is spent there: touching the ball shows the cross and does not launch it
-        Run(host, "press Ball");
-        Assert.NotNull(blocking.transform.FindChild(host.Game.cross.name + "(Clone)"));
+        Assert.Contains("cross on: GravityTrapBlocking", CampaignTests.Shown(host, output, "press Ball"));
         Run(host, "move 12 0", "release");
         Assert.Same(blocking.transform, ball.parent);
 
