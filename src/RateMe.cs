@@ -53,7 +53,10 @@ public class RateMe : MonoBehaviour {
 		
 	}
 
-	void Start () { RateAttempt(); } // its one caller: asked when the menu that holds it (the title menu) shows
+	// The prompt is tried when the menu that holds it (the title menu) shows.
+	void Start () {
+		RateAttempt();
+	}
 
 	public void RateAttempt() {
 		

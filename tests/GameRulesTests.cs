@@ -66,22 +66,28 @@ public class GameRulesTests
     {
         BreakoutGame game = Game();
         game.setPlayingCurrently = 2;
+        // level 2-5 playing: the level reads its number from the main camera's Puzzles, as CreateLevel has it do
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        game.puzzles = camera.AddComponent<Puzzles>();
         game.puzzles.setPlayingCurrently = 2;
         game.puzzles.levelPlayingCurrently = 5;
         Level level = game.gameObject.AddComponent<Level>();
         level.starScore2 = 100;
         level.starScore3 = 200;
         level.superNovaScore = 300;
+        level.GetBestScore();
 
         level.SetBestScore(250);
-        Assert.Equal(250, PlayerPrefs.GetInt("BS_2_0"));
-        Assert.Equal(3, PlayerPrefs.GetInt("LS_2_0"));
-        Assert.Equal(0, PlayerPrefs.GetInt("LS_2_6"));
+        Assert.Equal(250, PlayerPrefs.GetInt("BS_2_5"));
+        Assert.Equal(3, PlayerPrefs.GetInt("LS_2_5"));
+        Assert.True(PlayerPrefs.HasKey("LS_2_6"));
 
         level.SetBestScore(50);
-        Assert.Equal(1, PlayerPrefs.GetInt("LS_2_0"));
+        Assert.Equal(1, PlayerPrefs.GetInt("LS_2_5"));
         level.SetBestScore(300);
-        Assert.Equal(5, PlayerPrefs.GetInt("LS_2_0"));
+        Assert.Equal(5, PlayerPrefs.GetInt("LS_2_5"));
     }
 
     static Ball LaunchedBall(BreakoutGame game)
