@@ -15,7 +15,6 @@ public class SplineTrailRenderer : MonoBehaviour
     public float maxLength = 50f;
     /// <summary>Distance the transform moves before a new knot is added.</summary>
     public float segmentLength = 0.2f;
-    public bool emit = true;
 
     void Awake()
     {
@@ -30,22 +29,11 @@ public class SplineTrailRenderer : MonoBehaviour
 
     void Update()
     {
-        if (!emit)
-        {
-            return;
-        }
         Vector3 position = transform.position;
         if (spline.knots.Count == 0 || Vector3.Distance(spline.knots[spline.knots.Count - 1], position) >= segmentLength)
         {
             spline.AddKnot(position);
         }
-    }
-
-    /// <summary>Forgets the recorded trail; it starts again from where the transform is.</summary>
-    public void Clear()
-    {
-        spline.Clear();
-        spline.AddKnot(transform.position);
     }
 }
 
@@ -72,13 +60,6 @@ public class CatmullRomSpline
         knots.Add(position);
         // The last segment's far control point changes, so it is sampled again.
         sampledSegments = System.Math.Max(0, System.Math.Min(sampledSegments, knots.Count - 3));
-    }
-
-    public void Clear()
-    {
-        knots.Clear();
-        samples.Clear();
-        sampledSegments = 0;
     }
 
     public int NbSegments

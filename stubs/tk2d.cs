@@ -16,10 +16,9 @@ public class tk2dTextMesh : MonoBehaviour
     /// <summary>Index of the gradient row used over the font's texture.</summary>
     public int textureGradient;
 
-    /// <summary>What the mesh shows: text, color and gradient as they were at the last Commit.</summary>
+    /// <summary>What the mesh shows: text and color as they were at the last Commit.</summary>
     public string shownText { get; private set; }
     public Color shownColor { get; private set; }
-    public int shownTextureGradient { get; private set; }
 
     // The text set before the scene starts is built once at the start, as tk2d builds its mesh.
     void Awake()
@@ -35,11 +34,10 @@ public class tk2dTextMesh : MonoBehaviour
         }
     }
 
-    /// <summary>Rebuilds the mesh: changes to text, color or gradient show only after this.</summary>
+    /// <summary>Rebuilds the mesh: changes to text or color show only after this.</summary>
     public void Commit()
     {
         shownText = text;
         shownColor = color;
-        shownTextureGradient = textureGradient;
     }
 }

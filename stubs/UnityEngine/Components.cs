@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public bool orthographic;
-        public float orthographicSize = 5f;
 
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -33,7 +31,6 @@ namespace UnityEngine
         /// <summary>A point of the view (0..1 across, 0..1 up) at depth z before the camera, in its own space.</summary>
         Vector3 ViewToLocal(float vx, float vy, float z)
         {
-            if (orthographic) return new Vector3((2f * vx - 1f) * orthographicSize * aspect, (2f * vy - 1f) * orthographicSize, z);
             float t = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             return new Vector3((2f * vx - 1f) * t * aspect * z, (2f * vy - 1f) * t * z, z);
         }
@@ -42,7 +39,6 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-            if (orthographic) return new Vector3((local.x / (orthographicSize * aspect) + 1f) * 0.5f, (local.y / orthographicSize + 1f) * 0.5f, local.z);
             float t = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             float z = Math.Abs(local.z) < 1e-6f ? 1e-6f : local.z;
             return new Vector3((local.x / (t * aspect * z) + 1f) * 0.5f, (local.y / (t * z) + 1f) * 0.5f, local.z);
@@ -67,7 +63,6 @@ namespace UnityEngine
         public Vector2 mainTextureOffset;
         public Vector2 mainTextureScale = Vector2.one;
         public int renderQueue = 2000;
-        readonly System.Collections.Generic.Dictionary<string, object> properties = new System.Collections.Generic.Dictionary<string, object>();
 
         public Material() { name = "Material"; }
         public Material(Material source)
@@ -77,12 +72,10 @@ namespace UnityEngine
             mainTextureOffset = source.mainTextureOffset;
             mainTextureScale = source.mainTextureScale;
             renderQueue = source.renderQueue;
-            foreach (var p in source.properties) properties[p.Key] = p.Value;
         }
 
-        public void SetTextureOffset(string property, Vector2 offset) { if (property == "_MainTex") mainTextureOffset = offset; else properties[property + "_ST"] = offset; }
-        public void SetColor(string property, Color c) { if (property == "_Color") color = c; else properties[property] = c; }
-        public void SetFloat(string property, float f) { properties[property] = f; }
+        public void SetTextureOffset(string property, Vector2 offset) { if (property == "_MainTex") mainTextureOffset = offset; }
+        public void SetColor(string property, Color c) { if (property == "_Color") color = c; }
     }
 
     public partial class Mesh : Object
@@ -138,7 +131,7 @@ namespace UnityEngine
         public float time = 5f, startWidth = 1f, endWidth;
     }
 
-    public enum LightType { Spot, Directional, Point, Area }
+    public enum LightType { Point }
 
     public partial class Light : Behaviour
     {
@@ -178,17 +171,15 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale = 1f) { }
     }
 
-    /// <summary>Plays nothing; knows the clip it was last asked to play.</summary>
+    /// <summary>Plays nothing.</summary>
     public partial class Animation : Behaviour
     {
-        [NonSerialized] public string playing;
-        public void CrossFade(string name) { playing = name; }
+        public void CrossFade(string name) { }
     }
 
     public partial class ParticleSystem : Component
     {
-        [NonSerialized] public bool isPlaying = true;
-        public void Play() { isPlaying = true; }
+        public void Play() { }
         public void Clear() { }
     }
 }

@@ -14,8 +14,7 @@ namespace UnityEngine
     {
         /// <summary>While true, new GameObjects are prefab assets: outside the scene, with no lifecycle.</summary>
         public static bool buildingAssets;
-        /// <summary>Messages the game sent to the log, and exceptions its scripts threw.</summary>
-        public static readonly List<string> log = new List<string>();
+        /// <summary>Exceptions the game's scripts threw.</summary>
         public static readonly List<Exception> errors = new List<Exception>();
         public static Action<string> onLog;
 
@@ -55,7 +54,7 @@ namespace UnityEngine
                 foreach (Component c in go.components) c.destroyed = true;
             }
             scene.Clear(); behaviours.Clear(); pendingAwake.Clear(); coroutines.Clear(); invokes.Clear();
-            destroys.Clear(); sceneBuilders.Clear(); loads.Clear(); log.Clear(); errors.Clear();
+            destroys.Clear(); sceneBuilders.Clear(); loads.Clear(); errors.Clear();
             Physics.Reset();
             Input.Reset();
             Time.Reset();
@@ -376,16 +375,6 @@ namespace UnityEngine
             }
         }
 
-        internal static Type FindType(string name)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
-                if (t != null) return t;
-            }
-            throw new ArgumentException("no component type " + name);
-        }
-
         // ---- coroutines and Invoke ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
@@ -445,14 +434,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                if (c.owner == owner && c.stack.Contains(routine)) { c.done = true; coroutines.Remove(c); }
-            }
-        }
-
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
         {
             invokes.Add(new InvokeCall { owner = owner, method = method, at = Time.time + time, repeat = repeat });
@@ -460,10 +441,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == owner && i.method == method);
         }
 
         static void RunInvokes()

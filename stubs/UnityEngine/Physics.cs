@@ -143,7 +143,6 @@ namespace UnityEngine
         public bool freezeRotation;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
@@ -174,26 +173,14 @@ namespace UnityEngine
     public partial struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point, normal;
-        public float distance;
+        public Vector3 point;
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-    }
-
-    public partial struct ContactPoint
-    {
-        public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public partial class Collision
     {
         public Collider collider;
-        public Vector3 relativeVelocity;
-        public ContactPoint[] contacts;
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public static partial class Physics
@@ -245,19 +232,10 @@ namespace UnityEngine
                 {
                     best = d;
                     found = true;
-                    hit = new RaycastHit { collider = c, distance = d, normal = n, point = ray.GetPoint(d) };
+                    hit = new RaycastHit { collider = c, point = ray.GetPoint(d) };
                 }
             }
             return found;
-        }
-        public static bool Raycast(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, distance, layerMask);
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out hit, distance, layerMask);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = ~0)
@@ -345,13 +323,11 @@ namespace UnityEngine
                         float depth;
                         if (!Penetration(sphere.WorldCenter, r, other, out n, out depth)) continue;
                         rb.transform.position += n * depth;
-                        Vector3 before = rb.velocity;
                         if (Vector3.Dot(rb.velocity, n) < 0f) rb.velocity = Vector3.Reflect(rb.velocity, n);
                         if (contactsNow.Add(key) && !contactPairs.Contains(key))
                         {
-                            Vector3 point = other.Closest(sphere.WorldCenter);
-                            enters.Add(new KeyValuePair<Collider, Collision>(other, new Collision { collider = sphere, relativeVelocity = before, contacts = new[] { new ContactPoint { point = point, normal = -n, thisCollider = other, otherCollider = sphere } } }));
-                            enters.Add(new KeyValuePair<Collider, Collision>(sphere, new Collision { collider = other, relativeVelocity = -before, contacts = new[] { new ContactPoint { point = point, normal = n, thisCollider = sphere, otherCollider = other } } }));
+                            enters.Add(new KeyValuePair<Collider, Collision>(other, new Collision { collider = sphere }));
+                            enters.Add(new KeyValuePair<Collider, Collision>(sphere, new Collision { collider = other }));
                         }
                     }
                 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         static float frameDelta, smoothDelta = 1f / 60f;
         public static float time { get; private set; }
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
-        public static float unscaledDeltaTime { get; private set; }
         public static float smoothDeltaTime { get { return smoothDelta; } }
         public static float fixedDeltaTime = 0.02f;
         public static float fixedTime { get; private set; }
@@ -26,7 +25,6 @@ namespace UnityEngine
         {
             frameCount++;
             unscaled += dt;
-            unscaledDeltaTime = dt;
             frameDelta = dt * timeScaleValue;
             smoothDelta += (frameDelta - smoothDelta) * 0.2f;
             time += frameDelta;
@@ -36,18 +34,15 @@ namespace UnityEngine
         internal static void Reset()
         {
             timeScaleValue = 1f; unscaled = 0f; inFixed = false; frameDelta = 0f; time = 0f; fixedTime = 0f;
-            frameCount = 0; unscaledDeltaTime = 0f; smoothDelta = 1f / 60f; fixedDeltaTime = 0.02f;
+            frameCount = 0; smoothDelta = 1f / 60f; fixedDeltaTime = 0.02f;
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public partial struct Touch
     {
-        public int fingerId;
-        public Vector2 position, deltaPosition;
-        public float deltaTime;
-        public int tapCount;
+        public Vector2 position;
         public TouchPhase phase;
     }
 
@@ -61,7 +56,7 @@ namespace UnityEngine
     {
         static bool pointerDown, pointerPressed, pointerReleased;
         static Vector3 pointer, lastPointer;
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> releaseNext = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return pointer; } }
@@ -75,15 +70,12 @@ namespace UnityEngine
             if (index >= touchCount) throw new ArgumentOutOfRangeException("index");
             TouchPhase phase = pointerPressed ? TouchPhase.Began : pointerReleased ? TouchPhase.Ended
                 : pointer != lastPointer ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { fingerId = 0, position = pointer, deltaPosition = pointer - lastPointer, deltaTime = Time.deltaTime, tapCount = 1, phase = phase };
+            return new Touch { position = pointer, phase = phase };
         }
-        public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
         public static bool GetButtonDown(string name) { return name == "Fire1" && pointerPressed; }
         public static bool GetButtonUp(string name) { return name == "Fire1" && pointerReleased; }
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
-        public static bool GetKey(string key) { return GetKey(KeyFromName(key)); }
         public static bool GetKeyDown(string key) { return GetKeyDown(KeyFromName(key)); }
         public static bool GetKeyUp(string key) { return GetKeyUp(KeyFromName(key)); }
 
@@ -107,8 +99,8 @@ namespace UnityEngine
         }
         public static void PointerMove(Vector2 screenPosition) { pointer = screenPosition; }
         public static void PointerUp() { pointerDown = false; pointerReleased = true; }
-        public static void KeyDown(KeyCode key) { held.Add(key); pressed.Add(key); }
-        public static void KeyUp(KeyCode key) { held.Remove(key); released.Add(key); }
+        public static void KeyDown(KeyCode key) { pressed.Add(key); }
+        public static void KeyUp(KeyCode key) { released.Add(key); }
         /// <summary>Pressed this frame, released the next.</summary>
         public static void KeyTap(KeyCode key) { KeyDown(key); releaseNext.Add(key); }
 
@@ -118,14 +110,14 @@ namespace UnityEngine
             lastPointer = pointer;
             pressed.Clear();
             released.Clear();
-            foreach (KeyCode k in releaseNext) { held.Remove(k); released.Add(k); }
+            foreach (KeyCode k in releaseNext) { released.Add(k); }
             releaseNext.Clear();
         }
         internal static void Reset()
         {
             pointerDown = pointerPressed = pointerReleased = false;
             pointer = lastPointer = Vector3.zero;
-            held.Clear(); pressed.Clear(); released.Clear(); releaseNext.Clear();
+            pressed.Clear(); released.Clear(); releaseNext.Clear();
         }
     }
 
@@ -186,17 +178,12 @@ namespace UnityEngine
             Engine.Write("Exception: " + e);
         }
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
     }
 
     public static partial class Engine
     {
         internal static void Write(string line)
         {
-            log.Add(line);
-            if (log.Count > 2000) log.RemoveRange(0, 1000);
             if (onLog != null) onLog(line);
         }
     }
@@ -238,7 +225,6 @@ namespace UnityEngine
     public static partial class GUI
     {
         public static readonly Dictionary<Rect, string> labels = new Dictionary<Rect, string>();
-        public static void Label(Rect position, string text) { labels[position] = text; }
         public static void Label(Rect position, string text, GUIStyle style) { labels[position] = text; }
     }
 }
