@@ -216,7 +216,7 @@ namespace UnityEngine
                     else
                     {
                         if (mb.awoken && mb.enabled) Call(mb, "OnDisable", null);
-                        StopCoroutines(mb, null);
+                        StopCoroutines(mb);
                     }
                 }
             }
@@ -300,7 +300,7 @@ namespace UnityEngine
                 if (active && mb.enabled) Call(mb, "OnDisable", null);
                 Call(mb, "OnDestroy", null);
             }
-            StopCoroutines(mb, null);
+            StopCoroutines(mb);
             invokes.RemoveAll(i => i.owner == mb);
             behaviours.Remove(mb);
         }
@@ -331,7 +331,7 @@ namespace UnityEngine
             {
                 object result = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { value } : null);
                 IEnumerator routine = result as IEnumerator;
-                if (routine != null) StartCoroutine(mb, routine, name);
+                if (routine != null) StartCoroutine(mb, routine);
             }
             catch (TargetInvocationException e)
             {
@@ -376,9 +376,9 @@ namespace UnityEngine
         }
 
         // ---- coroutines and Invoke ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine c = new Coroutine { owner = owner, methodName = name, lastFrame = Time.frameCount };
+            Coroutine c = new Coroutine { owner = owner, lastFrame = Time.frameCount };
             c.stack.Push(routine);
             Advance(c);
             if (!c.done) coroutines.Add(c);
@@ -426,11 +426,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, string name)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in coroutines.ToArray())
             {
-                if (c.owner == owner && (name == null || c.methodName == name)) { c.done = true; coroutines.Remove(c); }
+                if (c.owner == owner) { c.done = true; coroutines.Remove(c); }
             }
         }
 

@@ -27,7 +27,7 @@ namespace UnityEngine
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         /// <summary>The point of the collider nearest to p (p itself when inside).</summary>
         internal virtual Vector3 Closest(Vector3 p) { return transform.position; }
-        internal virtual bool Raycast(Ray ray, float max, out float distance, out Vector3 normal) { distance = 0; normal = Vector3.zero; return false; }
+        internal virtual bool Raycast(Ray ray, float max, out float distance) { distance = 0; return false; }
     }
 
     public partial class BoxCollider : Collider
@@ -63,16 +63,13 @@ namespace UnityEngine
             return c + r * local;
         }
 
-        internal override bool Raycast(Ray ray, float max, out float distance, out Vector3 normal)
+        internal override bool Raycast(Ray ray, float max, out float distance)
         {
-            Quaternion r = transform.rotation, inv = Quaternion.Inverse(r);
+            Quaternion inv = Quaternion.Inverse(transform.rotation);
             Vector3 h = HalfExtents;
             Vector3 o = inv * (ray.origin - WorldCenter), d = inv * ray.direction;
             float tMin = 0f, tMax = max;
-            int axis = -1;
-            float sign = 0f;
             distance = 0f;
-            normal = Vector3.zero;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(d[i]) < 1e-8f)
@@ -81,16 +78,12 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (-h[i] - o[i]) / d[i], t2 = (h[i] - o[i]) / d[i];
-                float s = -1f;
-                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; s = 1f; }
-                if (t1 > tMin) { tMin = t1; axis = i; sign = s; }
+                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+                if (t1 > tMin) tMin = t1;
                 tMax = Math.Min(tMax, t2);
                 if (tMin > tMax) return false;
             }
             distance = tMin;
-            Vector3 n = Vector3.zero;
-            if (axis >= 0) n[axis] = sign;
-            normal = r * n;
             return true;
         }
     }
@@ -111,20 +104,18 @@ namespace UnityEngine
             return d.sqrMagnitude <= r * r ? p : c + d.normalized * r;
         }
 
-        internal override bool Raycast(Ray ray, float max, out float distance, out Vector3 normal)
+        internal override bool Raycast(Ray ray, float max, out float distance)
         {
-            Vector3 c = WorldCenter, oc = ray.origin - c;
+            Vector3 oc = ray.origin - WorldCenter;
             float r = WorldRadius;
             float b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r;
             distance = 0f;
-            normal = Vector3.zero;
             float disc = b * b - q;
             if (disc < 0f) return false;
             float t = -b - (float)Math.Sqrt(disc);
             if (t < 0f) t = 0f;
             if (t > max) return false;
             distance = t;
-            normal = (ray.GetPoint(t) - c).normalized;
             return true;
         }
     }
@@ -227,8 +218,7 @@ namespace UnityEngine
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float d;
-                Vector3 n;
-                if (c.Raycast(ray, best, out d, out n) && (!found || d < best))
+                if (c.Raycast(ray, best, out d) && (!found || d < best))
                 {
                     best = d;
                     found = true;
