@@ -208,7 +208,7 @@ public class GameHost
         {
             string line = "screen: " + game.currentlyIn + " | state: " + game.gameState + " | score: " + game.score;
             if (game.rewindAllowed && (game.currentlyIn == BreakoutGame.currentlyInScreen.playingLevel || game.currentlyIn == BreakoutGame.currentlyInScreen.playingPaused)) line += " | rewind left: " + Mathf.RoundToInt(game.rewindPoint * 100) + "%";
-            if (AudioManager.SP && AudioManager.SP.audio.isPlaying) line += " | music: " + AudioManager.SP.audio.clip.name + " at " + AudioManager.SP.audio.volume.ToString("0.##", CultureInfo.InvariantCulture);
+            if (AudioManager.SP && AudioManager.SP.audio.isPlaying) line += " | music: " + AudioManager.SP.audio.clip.name + " at " + Format(AudioManager.SP.audio.volume);
             output.WriteLine(line);
         }
         List<string> texts = UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()
@@ -232,7 +232,7 @@ public class GameHost
         }
         List<string> portals = UnityEngine.Object.FindObjectsOfType<PortalAB>().Where(p => p.collider.enabled && OnScreen(p)).Select(p => p.name).ToList();
         if (portals.Count > 0) output.WriteLine("portals open: " + string.Join(" ", portals));
-        List<string> crosses = UnityEngine.Object.FindObjectsOfType<tk2dSprite>().Where(c => c.name == "Cross(Clone)" && c.transform.parent).Select(c => c.transform.parent.name).ToList();
+        List<string> crosses = UnityEngine.Object.FindObjectsOfType<tk2dSprite>().Where(c => game && c.name == game.cross.name + "(Clone)" && c.transform.parent).Select(c => c.transform.parent.name).ToList();
         if (crosses.Count > 0) output.WriteLine("cross on: " + string.Join(" ", crosses));
         List<string> streams = UnityEngine.Object.FindObjectsOfType<SlipStreamStart>().Where(OnScreen).Select(c => c.name + " " + Facing(c.transform.forward)).ToList();
         if (streams.Count > 0) output.WriteLine("slipstreams facing: " + string.Join(" | ", streams));

@@ -15,11 +15,7 @@ public class MenuTests
         return host;
     }
 
-    static void Run(GameHost host, params string[] commands)
-    {
-        foreach (string command in commands) Assert.True(host.Execute(command), command);
-        Assert.Empty(Engine.errors);
-    }
+    static void Run(GameHost host, params string[] commands) { CampaignTests.Run(host, commands); }
 
     [Fact]
     public void StartShowsTheTitleMenuWithItsThemeAndTheHudHidden()

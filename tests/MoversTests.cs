@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>Jobs 21, 22, 28 and 29 (sliders, dials and toggles, slipstreams, moving bricks) in set 1 levels 3, 4, 10 and 11, played as a player would.</summary>
 public class MoversTests
 {
-    static GameHost Play(int level) { return CampaignTests.PlayLevel(1, level); }
+    static GameHost Play(int level, TextWriter output = null) { return CampaignTests.PlayLevel(1, level, output: output); }
 
     static void Run(GameHost host, params string[] commands) { CampaignTests.Run(host, commands); }
 
@@ -71,7 +71,7 @@ public class MoversTests
     public void TappingTheSlipStreamToggleTurnsBothStreamsRound()
     {
         StringWriter output = new StringWriter();
-        GameHost host = CampaignTests.PlayLevel(1, 10, output: output);
+        GameHost host = Play(10, output);
         Assert.Contains("slipstreams facing: SlipStream1 down | SlipStream2 down", CampaignTests.Shown(host, output, "tap SlipStreamButton"));
         Assert.Contains("slipstreams facing: SlipStream1 up | SlipStream2 up", CampaignTests.Shown(host, output, "tap SlipStreamButton"));
     }
