@@ -83,9 +83,8 @@ public class BlockStatic : MonoBehaviour
 		// started.
 		timeGoal = 200f;
 		pointsAdded = 0;
-		// This resets pointsWorth to 100 in Start, so a SwitchBlockType call made before Start
-		// loses its 200 or 300.
-		pointsWorth = 100;
+		// A SwitchBlockType call made before Start keeps its 200 or 300; otherwise a brick is worth 100.
+		if (pointsWorth == 0) { pointsWorth = 100; }
 
 		DontCollideWithLevel ();
 

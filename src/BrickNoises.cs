@@ -18,6 +18,7 @@ public class BrickNoises : MonoBehaviour {
 	AudioClip touchClip;
 	bool playAnother;
 	GameObject lastBrickTalking;
+	float savedVolume;
 
 	void Start () {
 		SP = this;
@@ -166,6 +167,10 @@ public class BrickNoises : MonoBehaviour {
 	public void StopAudio() {
 		Debug.Log("Stopping brick noises audio");
 		audio.Stop();
+		// The cut line's VolumeChange would end after the next line began, so it is stopped and
+		// the music volume it saved is put back here.
+		StopAllCoroutines();
+		AudioManager.SP.audio.volume = savedVolume;
 		playAnother = true;
 		DeleteMouth();
 	}
@@ -173,7 +178,7 @@ public class BrickNoises : MonoBehaviour {
 
 	IEnumerator VolumeChange(bool changeVolume) {
 		// Read before halving so the same music volume is restored after the clip's length.
-		float savedVolume = AudioManager.SP.audio.volume;
+		savedVolume = AudioManager.SP.audio.volume;
 
 		if (changeVolume) {
 			AudioManager.SP.audio.volume = savedVolume/2;
@@ -190,7 +195,7 @@ public class BrickNoises : MonoBehaviour {
 		}
 
 		audio.clip = null;
-		// Runs only after the clip's full length has passed, even if the audio stopped sooner.
+		// Runs only after the clip's full length has passed, unless StopAudio cut the line.
 		playAnother = true;
 	}
 }

@@ -56,6 +56,7 @@ public class GravityTrap : MonoBehaviour {
             Ball ballScript = hit.GetComponent<Ball>();
 			if(ballScript.collider.isTrigger == false) {
 				hasSun = true;
+				prevPos = transform.position;
 				Debug.Log("Hit a Grav trap, and ball rewinding = " + hit.GetComponent<Ball>().rewinding);
 				if(ballScript.rewinding == false)
 				{

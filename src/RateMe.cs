@@ -228,9 +228,9 @@ public class RateMe : MonoBehaviour {
 		get {
 			float vers = -1;
 			string value = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-			// Only the first character is parsed, so "10.3" reads as 1; on a parse failure
+			// The part before the first dot is parsed, so "10.3" reads as 10; on a parse failure
 			// TryParse leaves 0.
-			float.TryParse(value.Substring(0,1), out vers);
+			float.TryParse(value.Split('.')[0], out vers);
 			Debug.Log("Os version is " + vers);
 			return vers;
 		}

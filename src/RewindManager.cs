@@ -205,12 +205,12 @@ public class RewindManager : MonoBehaviour
         {
             BreakoutGame.SP.rewindSound.RestoreSound();
             Debug.Log("STOP REWIND");
+            BreakoutGame.SP.allowTeleportation = true;
 
             if (Enabled)
             {
 
                 RewindObj.GetComponent<RewindManager>().StopRewindThis();
-                BreakoutGame.SP.allowTeleportation = true;
             }
         }
 	}
@@ -361,9 +361,10 @@ public class RewindManager : MonoBehaviour
                     {
                         indexMasterPoint++;
                     }
-                    // After the first wrap, the slot after the write position is the limit that
-                    // rewinding may not reach. A limit of 1000 is folded to 1.
-                    if (oneCycleCheck)
+                    // After the first wrap, the oldest slot is the limit that rewinding may not
+                    // reach. It moves on only when writing reaches it, so slots a rewind left
+                    // behind stay out of reach. A limit of 1000 is folded to 0.
+                    if (oneCycleCheck && indexMasterPoint == indexMaximumRewindPoint)
                     {
                         indexMaximumRewindPoint = indexMasterPoint + 1;
 
@@ -371,7 +372,7 @@ public class RewindManager : MonoBehaviour
                     }
                     if (indexMaximumRewindPoint == rewindDataArrayLength)
                     {
-                        indexMaximumRewindPoint = 1;
+                        indexMaximumRewindPoint = 0;
                     }
 
                     for (int i = 0; i < RewUnits.Count; i++)

@@ -88,7 +88,7 @@ public bool endOfData = false;
 	{
         // prev, cur and next are the samples before, at and after slot i in recording order. The
         // edge branches wrap to the other end of the buffer.
-        if ((i > 0) && (i < (rewindDataArrayLength-1)))
+        if ((i > 0) && (i < rewindDataArrayLength))
         {
             prevPos = RewData[i - 1].ThisPos;
             curPos = RewData[i].ThisPos;
@@ -96,11 +96,11 @@ public bool endOfData = false;
         }
         else if (i == 0)
         {
-            prevPos = RewData[rewindDataArrayLength - 1].ThisPos;
+            prevPos = RewData[rewindDataArrayLength].ThisPos;
             curPos = RewData[0].ThisPos;
             nextPos = RewData[i + 1].ThisPos;
         }
-        else if (i == (rewindDataArrayLength-1))
+        else if (i == rewindDataArrayLength)
         {
             prevPos = RewData[i-1].ThisPos;
             curPos = RewData[i].ThisPos;

@@ -124,9 +124,8 @@ public class ShockGateToggle : MonoBehaviour {
 		
         if (hit.tag == "Player")
         {
-            // A new AudioSource is added on every hit, so repeated hits pile up components.
-            // this.audio returns only one of them.
-            AudioSource source = this.gameObject.AddComponent<AudioSource>();	
+            // The AudioSource is added on the first hit and reused after.
+            AudioSource source = this.audio ? this.audio : this.gameObject.AddComponent<AudioSource>();	
 			
             this.audio.clip = AudioManager.SP.zap;
             this.audio.pitch = Random.Range(0.6f, 1.2f);
@@ -134,9 +133,10 @@ public class ShockGateToggle : MonoBehaviour {
             this.audio.Play();
 
             GameObject debrisparticles = (GameObject)Instantiate(ballDebris, hit.transform.position, Quaternion.identity);
-            // There is no justLost guard here, so every ball contact calls LostLevel again.
-            if (BreakoutGame.SP.currentlyPlaying == BreakoutGame.gameType.puzzle)
+            // justLost stops repeated contacts from calling LostLevel more than once for the same loss.
+            if (BreakoutGame.SP.currentlyPlaying == BreakoutGame.gameType.puzzle && !BreakoutGame.SP.justLost)
             {
+                BreakoutGame.SP.justLost = true;
                 Debug.Log("A ball hit my SHOCK GATE TOGGLE ZZAAAAAAP!");
                 BreakoutGame.SP.puzzles.deathby = Puzzles.Deadby.electricity;
                 BreakoutGame.SP.puzzles.LostLevel();

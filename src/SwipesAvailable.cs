@@ -39,8 +39,8 @@ public class SwipesAvailable : MonoBehaviour
 		levelNumber.renderer.material.renderQueue = 11002;
 		// The fade starts 0.1 seconds after Start.
 		Invoke("FadeOut", 0.1f);
-		// A value of 1 picks the singular word.
-		if(BreakoutGame.SP.puzzles.hitDoable == 1)
+		// A limit of 1 picks the singular word, matching the number shown.
+		if(BreakoutGame.SP.puzzles.hitLimit == 1)
 		{
 			swipeWord = "wipe";
 		}

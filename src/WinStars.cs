@@ -60,7 +60,7 @@ public class WinStars : MonoBehaviour {
 		// Stars start 100 units above and fall onto the on positions.
 		star1off = new Vector3(-10, 100, 16);
 		star2off = new Vector3(0, 100, 17.8f);
-		star3off = new Vector3(0, 100, 16);
+		star3off = new Vector3(10, 100, 16);
 		
 		star1.transform.position = star1off;
 		star2.transform.position = star2off;

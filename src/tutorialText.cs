@@ -93,11 +93,11 @@ public class TutorialText : MonoBehaviour {
             if (usePcText && BreakoutGame.SP.UsingMouseInsteadOfTouch) {
                 textSprite.text = pcText;
             }
-			// Unless startSolid, the text starts fully transparent and keeps its original colour
-			// so OpacityChange can scale alpha against it.
+			// The original colour is kept so OpacityChange can scale alpha against it; unless
+			// startSolid, the text starts fully transparent.
+			initialColour = textSprite.color;
 			if (!startSolid) {
 				initialOpacity = textSprite.color.a;
-				initialColour = textSprite.color;
 				textSprite.color = new Color(initialColour.r, initialColour.g, initialColour.b, 0);
 			}
 			textSprite.Commit();

@@ -168,6 +168,14 @@ public class PickupsTests
         Assert.Equal("BrickTouch48", BrickNoises.SP.audio.clip.name);
         Assert.Equal(49, PlayerPrefs.GetInt("touchNumer"));
         Assert.Equal(2, Achievements.SP.brickChat);
+
+        // a line cut short as its brick goes with the level, and the next one begun within the cut one's
+        // length: that line plays to its end and the music comes back to full volume
+        UnityEngine.Object.Destroy(Get<Block>("Brick2").gameObject);
+        Run(host, "wait 0.1", "tap Brick1");
+        Assert.Equal("BrickTouch49", BrickNoises.SP.audio.clip.name);
+        Run(host, "wait 2");
+        Assert.Equal(1f, AudioManager.SP.audio.volume);
     }
 
     [Fact]
