@@ -124,8 +124,10 @@ public class ShockGateToggle : MonoBehaviour {
 		
         if (hit.tag == "Player")
         {
-            // The AudioSource is added on the first hit and reused after.
-            AudioSource source = this.audio ? this.audio : this.gameObject.AddComponent<AudioSource>();	
+            // The AudioSource is added on the first hit and reused after, as ShockGate and RotateTimer do.
+            if (GetComponent<AudioSource>() == null) {
+                AudioSource source = this.gameObject.AddComponent<AudioSource>();	
+            }
 			
             this.audio.clip = AudioManager.SP.zap;
             this.audio.pitch = Random.Range(0.6f, 1.2f);
