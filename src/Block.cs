@@ -229,8 +229,8 @@ public class Block : MonoBehaviour
     /// The scale changes here are absolute. The position cases keep each eye's current y and z and
     /// overwrite only x, except cases 4 and 100.
     /// </summary>
-    public void SwitchEyeShape(int typeNum) {
-        switch (typeNum)
+    public void SwitchEyeShape(int eyeShape) {
+        switch (eyeShape)
         {
             case 1: //Standard eye pegs
                 eyes.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -480,9 +480,9 @@ public class Block : MonoBehaviour
         {
             // Points text spawns at a fixed height of 2 and faces the camera.
             GameObject pointsAdding = Instantiate(pointsText, new Vector3(transform.position.x, 2.0f, transform.position.z), Camera.main.transform.rotation) as GameObject;
-            tk2dTextMesh pointsName = pointsAdding.transform.GetComponent<tk2dTextMesh>();
-            pointsName.text = "+" + points.ToString();
-            pointsName.Commit();
+            tk2dTextMesh pointsTextMesh = pointsAdding.transform.GetComponent<tk2dTextMesh>();
+            pointsTextMesh.text = "+" + points.ToString();
+            pointsTextMesh.Commit();
 
             BreakoutGame.SP.ChangeScore(points);
         }

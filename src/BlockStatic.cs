@@ -89,8 +89,8 @@ public class BlockStatic : MonoBehaviour
 		DontCollideWithLevel ();
 
 		//selects one of 4 brick meshes at random
-		int magger = Random.Range (1, 5);
-		switch (magger)
+		int meshChoice = Random.Range (1, 5);
+		switch (meshChoice)
 		{
 		case(1): brickletMesh.GetComponent<MeshFilter>().mesh = brick01;
 			break;

@@ -62,7 +62,7 @@ public class Bomb : MonoBehaviour {
 		if(type == explosionType.ice) {
 			explosion.GetComponent<tk2dSprite>().spriteId = 4;
 			explosion.transform.FindChild("ExplosionGlow").GetComponent<tk2dSprite>().spriteId = 2;
-			fireBang = Instantiate(iceExplosion, this.transform.position, Quaternion.identity) as GameObject;
+			iceBang = Instantiate(iceExplosion, this.transform.position, Quaternion.identity) as GameObject;
 		}
 		Collider[] enemies = Physics.OverlapSphere(explosionPosition, radius);
 		foreach(Collider collider in enemies)

@@ -950,25 +950,25 @@ public class BreakoutGame : MonoBehaviour {
             // Destroy any tutorial objects that are hanging around after this level is reset
             if ( currentlyPlaying == gameType.puzzle )
             {
-                GameObject[] tutTexts = GameObject.FindGameObjectsWithTag( "Reflection Indicators" );
-                for ( int i = 0; i < tutTexts.Length; i++ )
+                GameObject[] reflectionIndicators = GameObject.FindGameObjectsWithTag( "Reflection Indicators" );
+                for ( int i = 0; i < reflectionIndicators.Length; i++ )
                 {
-                    if ( tutTexts[ i ].GetComponent<TutorialText>() )
+                    if ( reflectionIndicators[ i ].GetComponent<TutorialText>() )
                     {
-                        tutTexts[ i ].GetComponent<TutorialText>().FadeOutKill();
+                        reflectionIndicators[ i ].GetComponent<TutorialText>().FadeOutKill();
                     }
                 }
 
-                GameObject[] tutTexts2 = GameObject.FindGameObjectsWithTag( "Tutorial Text" );
-                for ( int i = 0; i < tutTexts2.Length; i++ )
+                GameObject[] tutorialTexts = GameObject.FindGameObjectsWithTag( "Tutorial Text" );
+                for ( int i = 0; i < tutorialTexts.Length; i++ )
                 {
-                    if ( tutTexts2[ i ].GetComponent<TutorialText>() )
+                    if ( tutorialTexts[ i ].GetComponent<TutorialText>() )
                     {
-                        tutTexts2[ i ].GetComponent<TutorialText>().FadeOutKill();
+                        tutorialTexts[ i ].GetComponent<TutorialText>().FadeOutKill();
                     }
-                    if ( tutTexts2[ i ].GetComponent<TutorialToggle>() )
+                    if ( tutorialTexts[ i ].GetComponent<TutorialToggle>() )
                     {
-                        tutTexts2[ i ].GetComponent<TutorialToggle>().FadeOutKill();
+                        tutorialTexts[ i ].GetComponent<TutorialToggle>().FadeOutKill();
                     }
                 }
             }

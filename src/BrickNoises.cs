@@ -15,7 +15,7 @@ public class BrickNoises : MonoBehaviour {
 	GameObject mouthTalking;
 	bool mouthExists;
 	int touchNumber,tauntNumber;
-	AudioClip touchClip;
+	AudioClip currentClip;
 	bool playAnother;
 	GameObject lastBrickTalking;
 	float savedVolume;
@@ -98,9 +98,9 @@ public class BrickNoises : MonoBehaviour {
 
 				int thisScaredClip = Random.Range (0,brickScaredClips.Length);
 
-				touchClip = brickScaredClips[thisScaredClip];
-				Debug.Log("Playing scared clip "+touchClip);
-				audio.clip = touchClip;
+				currentClip = brickScaredClips[thisScaredClip];
+				Debug.Log("Playing scared clip "+currentClip);
+				audio.clip = currentClip;
 				// Scared lines leave the music at full volume; touch and taunt lines halve it.
 				StartCoroutine(VolumeChange(false));
 				audio.volume = AudioManager.SP.masterSoundVolume;
@@ -121,8 +121,8 @@ public class BrickNoises : MonoBehaviour {
 				Achievements.SP.brickChatPlusOne();
 
 				// Subtract one because touchNumber counts from 1.
-				touchClip = brickTouchClip[touchNumber-1];
-				audio.clip = touchClip;
+				currentClip = brickTouchClip[touchNumber-1];
+				audio.clip = currentClip;
 				StartCoroutine(VolumeChange(true));
 				audio.volume = AudioManager.SP.masterSoundVolume;
 				SpawnMouth();
@@ -146,8 +146,8 @@ public class BrickNoises : MonoBehaviour {
 			if (playAnother) {
 				playAnother = false;
 
-				touchClip = brickTauntClips[tauntNumber];
-				audio.clip = touchClip;
+				currentClip = brickTauntClips[tauntNumber];
+				audio.clip = currentClip;
 				StartCoroutine(VolumeChange(true));
 				audio.volume = AudioManager.SP.masterSoundVolume;
 				SpawnMouth();
@@ -184,8 +184,8 @@ public class BrickNoises : MonoBehaviour {
 			AudioManager.SP.audio.volume = savedVolume/2;
 		}
 
-		if (touchClip) {
-			yield return new WaitForSeconds(touchClip.length);
+		if (currentClip) {
+			yield return new WaitForSeconds(currentClip.length);
 		} else {
 			yield return null;
 		}

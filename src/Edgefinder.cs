@@ -61,13 +61,13 @@ public class Edgefinder : MonoBehaviour {
 		Debug.Log ("ScreenWidth = "+screenWidth +". ScreenHeight = "+screenHeight);
 
 		// Height over width: a 4:3 view gives 0.75, above 0.7; a 16:9 view gives about 0.56.
-		float checkForHighResScreen = screenHeight/screenWidth;
+		float heightToWidth = screenHeight/screenWidth;
 
 
 		// Recorded before anything else can move planetSlice.
 		planetSliceHome = planetSlice.transform.position;
 
-		if (checkForHighResScreen > 0.7f) {
+		if (heightToWidth > 0.7f) {
 			extraPadding = 0.5f;
 			extraYdepth = 24f;
 			Debug.Log ("Screen ration is > 0.7");

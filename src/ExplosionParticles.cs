@@ -10,8 +10,8 @@ public class ExplosionParticles : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		GameObject timerRing = Instantiate (BreakoutGame.SP.deathTimer, Vector3.zero, Quaternion.identity) as GameObject;
-		timerRing.GetComponent<DeathTimer>().DestroyMe(gameObject, timeBeforeDeath);
+		GameObject deathTimer = Instantiate (BreakoutGame.SP.deathTimer, Vector3.zero, Quaternion.identity) as GameObject;
+		deathTimer.GetComponent<DeathTimer>().DestroyMe(gameObject, timeBeforeDeath);
 		
 	}
 

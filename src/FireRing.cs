@@ -13,9 +13,9 @@ public class FireRing : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		GameObject timerRing = Instantiate (BreakoutGame.SP.deathTimer, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject deathTimer = Instantiate (BreakoutGame.SP.deathTimer, Vector3.zero, Quaternion.identity) as GameObject;
 		// The extra second keeps the ring alive past the explosion at timeBeforeDeath.
-		timerRing.GetComponent<DeathTimer>().DestroyMe(gameObject, timeBeforeDeath + 1f);
+		deathTimer.GetComponent<DeathTimer>().DestroyMe(gameObject, timeBeforeDeath + 1f);
 		
 		
 		iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(0.1f,0.1f,0.1f), "time",timeBeforeDeath, "easeType","easeOutQuad"));

@@ -5,8 +5,8 @@ using UnityEngine;
 /// throws it along the trap's own direction of motion.
 /// </summary>
 public class GravityTrap : MonoBehaviour {
-    float offset;
-    float offset2;
+    float textureOffsetY;
+    float textureOffsetX;
     Vector3 prevPos;
     Vector3 velocity;
     bool hasSun;
@@ -26,9 +26,9 @@ public class GravityTrap : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        offset += Random.Range(-0.2f, 0.2f);
-        offset2 += Random.Range(-0.2f, 0.2f);
-        renderer.material.SetTextureOffset("_MainTex", new Vector2(offset2, offset));
+        textureOffsetY += Random.Range(-0.2f, 0.2f);
+        textureOffsetX += Random.Range(-0.2f, 0.2f);
+        renderer.material.SetTextureOffset("_MainTex", new Vector2(textureOffsetX, textureOffsetY));
 	}
 
     void FixedUpdate() {

@@ -47,7 +47,7 @@ public class KillInOrder : MonoBehaviour {
 		GameObject[] theBricks = GameObject.FindGameObjectsWithTag("Pickup");
 
 		//makes a corresponding array up to how many bricks there are in the scene
-		int[] otherBricks = new int[theBricks.Length];
+		int[] orderNumbers = new int[theBricks.Length];
 
 		//for each brick in our Brick Array
 		for (int i = 0; i < theBricks.Length; i++) {
@@ -55,14 +55,14 @@ public class KillInOrder : MonoBehaviour {
 			if (theBricks[i].GetComponent<KillInOrder>()) {
 
 				//get the number assigned to the KillInOrder script on that brick
-				otherBricks[i] = theBricks[i].GetComponent<KillInOrder>().killInThisOrder; 
+				orderNumbers[i] = theBricks[i].GetComponent<KillInOrder>().killInThisOrder; 
 
-				Debug.Log (theBricks[i] + " has a number of " + otherBricks[i]);
+				Debug.Log (theBricks[i] + " has a number of " + orderNumbers[i]);
 				}
 			} 
 
 		//the lowest number in the array is...
-		int lowestNumber = otherBricks.Where(x => x > 0).DefaultIfEmpty(killInThisOrder).Min();
+		int lowestNumber = orderNumbers.Where(x => x > 0).DefaultIfEmpty(killInThisOrder).Min();
 
 		Debug.Log ("lowest number in the array is currently " + lowestNumber);
 

@@ -151,20 +151,20 @@ public class Paddle : MonoBehaviour
 			{
 				this.holdTimer += Time.deltaTime;
 			}
-			Vector3 position2;
+			Vector3 screenPosition;
 			if (!BreakoutGame.SP.UsingMouseInsteadOfTouch)
 			{
-				position2 = Input.GetTouch(this.touchNumber).position;
+				screenPosition = Input.GetTouch(this.touchNumber).position;
 			}
 			else
 			{
-				position2 = Input.mousePosition;
+				screenPosition = Input.mousePosition;
 			}
-			Ray ray = Camera.main.ScreenPointToRay(position2);
-			RaycastHit raycastHit = default(RaycastHit);
-			if (Physics.Raycast(ray, out raycastHit, 130f, this.mask))
+			Ray ray = Camera.main.ScreenPointToRay(screenPosition);
+			RaycastHit hit = default(RaycastHit);
+			if (Physics.Raycast(ray, out hit, 130f, this.mask))
 			{
-				this.endPosition = new Vector3(raycastHit.point.x, 0f, raycastHit.point.z);
+				this.endPosition = new Vector3(hit.point.x, 0f, hit.point.z);
 				BreakoutGame.SP.endPosition[this.paddleFinger] = this.endPosition;
 				// Squared movement since the last frame. It drives the drag sound's pitch.
 				this.distance = Vector3.SqrMagnitude(this.lastPosition - this.endPosition);
@@ -262,8 +262,8 @@ public class Paddle : MonoBehaviour
 		Debug.Log("playing taunt audio");
 		// The taunt comes from a random brick tagged Pickup, and the next taunt is rescheduled 3
 		// to 8 seconds later.
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Pickup");
-		BrickNoises.SP.brickTalking = array[UnityEngine.Random.Range(0, array.Length)];
+		GameObject[] bricks = GameObject.FindGameObjectsWithTag("Pickup");
+		BrickNoises.SP.brickTalking = bricks[UnityEngine.Random.Range(0, bricks.Length)];
 		BrickNoises.SP.PlayTaunt();
 		this.holdTimer = 0f;
 		this.waitToTaunt = UnityEngine.Random.Range(3f, 8f);
@@ -336,12 +336,12 @@ public class Paddle : MonoBehaviour
 			Debug.Log("Launching ball, because ballHit = " + BreakoutGame.SP.puzzles.ballHit);
 			this.rigid.transform.parent = null;
 			this.rigid.GetComponent<Ball>().ballSpeed = 15f;
-			Vector3 vector = (this.aimPosition - this.rigid.position).normalized;
+			Vector3 launchDirection = (this.aimPosition - this.rigid.position).normalized;
 			if (!BreakoutGame.SP.aimNormal)
 			{
-				vector = -vector;
+				launchDirection = -launchDirection;
 			}
-			Debug.Log(vector.ToString("F4"));
+			Debug.Log(launchDirection.ToString("F4"));
 			// Snaps the launch direction onto a level-defined angle when they are within a dot
 			// product of 0.995 (about 5.7 degrees). The loop runs from the last entry down, so if
 			// several match, the lowest index wins.
@@ -352,16 +352,16 @@ public class Paddle : MonoBehaviour
 					"AngleCheat is ",
 					BreakoutGame.SP.puzzles.level.angleCheat[i - 1],
 					". Dot check is ",
-					Vector3.Dot(vector, BreakoutGame.SP.puzzles.level.angleCheat[i - 1].normalized)
+					Vector3.Dot(launchDirection, BreakoutGame.SP.puzzles.level.angleCheat[i - 1].normalized)
 				}));
-				if (Vector3.Dot(vector, BreakoutGame.SP.puzzles.level.angleCheat[i - 1].normalized) >= 0.995f)
+				if (Vector3.Dot(launchDirection, BreakoutGame.SP.puzzles.level.angleCheat[i - 1].normalized) >= 0.995f)
 				{
-					vector = BreakoutGame.SP.puzzles.level.angleCheat[i - 1].normalized;
-					Debug.Log("LAUNCH DIRECTION IS NOW " + vector + " IT'S BEING CHEATED!!!!!!");
+					launchDirection = BreakoutGame.SP.puzzles.level.angleCheat[i - 1].normalized;
+					Debug.Log("LAUNCH DIRECTION IS NOW " + launchDirection + " IT'S BEING CHEATED!!!!!!");
 				}
 			}
-			this.rigid.velocity = vector * Ball.SP.ballSpeed;
-			Debug.Log("Launched with a direction vector of " + vector);
+			this.rigid.velocity = launchDirection * Ball.SP.ballSpeed;
+			Debug.Log("Launched with a direction vector of " + launchDirection);
 			BreakoutGame.SP.recordingRewindData = true;
 		}
 		// This reset always runs, even when the drag was too short to launch, so the ball has to

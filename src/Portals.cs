@@ -85,7 +85,7 @@ public class Portals : MonoBehaviour
 	/// </summary>
 	public void Teleport(GameObject teleportee, int teleportTo, Vector3 relativePosition)
 	{
-		Quaternion quaternion = Camera.main.transform.rotation;
+		Quaternion twinkleRotation = Camera.main.transform.rotation;
 		if (BreakoutGame.SP.allowTeleportation)
 		{
 			if (teleportTo == 0 && this.canTeleportA && teleportee.tag == "Player")
@@ -98,7 +98,7 @@ public class Portals : MonoBehaviour
 				}
 				this.PortalAudio();
 				teleportee.transform.parent = null;
-				Ball component = teleportee.GetComponent<Ball>();
+				Ball ball = teleportee.GetComponent<Ball>();
 				Debug.Log("TELEPORTING NOW , mainting a momentum of " + relativePosition);
 				// Any running tween on the ball is stopped so it cannot drag the ball back after
 				// the jump.
@@ -121,7 +121,7 @@ public class Portals : MonoBehaviour
 				// camera's.
 				if (this.twinkle1)
 				{
-					quaternion = this.twinkle1.transform.rotation;
+					twinkleRotation = this.twinkle1.transform.rotation;
 					UnityEngine.Object.Destroy(this.twinkle1);
 				}
 				if (this.twinkle2)
@@ -130,12 +130,12 @@ public class Portals : MonoBehaviour
 				}
 				// Each sparkle sits a fifth of the way from its portal toward the camera, so it
 				// draws in front of the portal.
-				this.twinkle1 = (UnityEngine.Object.Instantiate(this.twinkleprefab, Vector3.Lerp(this.portalBottomA.transform.position, Camera.main.transform.position, 0.2f), quaternion) as GameObject);
-				this.twinkle2 = (UnityEngine.Object.Instantiate(this.twinkleprefab, Vector3.Lerp(this.portalBottomB.transform.position, Camera.main.transform.position, 0.2f), quaternion) as GameObject);
+				this.twinkle1 = (UnityEngine.Object.Instantiate(this.twinkleprefab, Vector3.Lerp(this.portalBottomA.transform.position, Camera.main.transform.position, 0.2f), twinkleRotation) as GameObject);
+				this.twinkle2 = (UnityEngine.Object.Instantiate(this.twinkleprefab, Vector3.Lerp(this.portalBottomB.transform.position, Camera.main.transform.position, 0.2f), twinkleRotation) as GameObject);
 				// The exit side is shut right away so the ball, landing inside B, is not sent
 				// straight back to A.
 				this.canTeleportB = false;
-				component.ToggleTrail(false);
+				ball.ToggleTrail(false);
 				Debug.Log("ball trail = false");
 				// Only x and z are taken from the exit portal; height is pinned to 0.
 				teleportee.transform.position = new Vector3(this.portalBottomB.transform.position.x, 0f, this.portalBottomB.transform.position.z);
@@ -149,17 +149,17 @@ public class Portals : MonoBehaviour
 					Debug.Log("ball's velocity = " + teleportee.rigidbody.velocity);
 				}
 				Debug.Log("teleported");
-				component.ToggleTrail(true);
+				ball.ToggleTrail(true);
 				Debug.Log("ball trail = true");
 				BreakoutGame.SP.paddleActive = false;
 				this.uses--;
-				component.inPreviousTrap = false;
+				ball.inPreviousTrap = false;
 				// A ball below 5 in total velocity that came in with an offset is relaunched along
 				// that offset's direction with unit speed.
-				if (component.totalVelocity < 5f && relativePosition != Vector3.zero)
+				if (ball.totalVelocity < 5f && relativePosition != Vector3.zero)
 				{
-					component.dragSpeed = 1f;
-					component.ballSpeed = 15f;
+					ball.dragSpeed = 1f;
+					ball.ballSpeed = 15f;
 					Debug.Log(string.Concat(new object[]
 					{
 						"applied a force of ",
@@ -180,7 +180,7 @@ public class Portals : MonoBehaviour
 				}
 				this.PortalAudio();
 				teleportee.transform.parent = null;
-				Ball component2 = teleportee.GetComponent<Ball>();
+				Ball ball = teleportee.GetComponent<Ball>();
 				Debug.Log("TELEPORTING NOW , mainting a momentum of " + relativePosition);
 				iTween.Stop(teleportee);
 				iTween.PunchScale(this.portalBottomB.gameObject, iTween.Hash(new object[]
@@ -199,17 +199,17 @@ public class Portals : MonoBehaviour
 				}));
 				if (this.twinkle1)
 				{
-					quaternion = this.twinkle1.transform.rotation;
+					twinkleRotation = this.twinkle1.transform.rotation;
 					UnityEngine.Object.Destroy(this.twinkle1);
 				}
 				if (this.twinkle2)
 				{
 					UnityEngine.Object.Destroy(this.twinkle2);
 				}
-				this.twinkle1 = (UnityEngine.Object.Instantiate(this.twinkleprefab, Vector3.Lerp(this.portalBottomA.transform.position, Camera.main.transform.position, 0.2f), quaternion) as GameObject);
-				this.twinkle2 = (UnityEngine.Object.Instantiate(this.twinkleprefab, Vector3.Lerp(this.portalBottomB.transform.position, Camera.main.transform.position, 0.2f), quaternion) as GameObject);
+				this.twinkle1 = (UnityEngine.Object.Instantiate(this.twinkleprefab, Vector3.Lerp(this.portalBottomA.transform.position, Camera.main.transform.position, 0.2f), twinkleRotation) as GameObject);
+				this.twinkle2 = (UnityEngine.Object.Instantiate(this.twinkleprefab, Vector3.Lerp(this.portalBottomB.transform.position, Camera.main.transform.position, 0.2f), twinkleRotation) as GameObject);
 				this.canTeleportA = false;
-				component2.ToggleTrail(false);
+				ball.ToggleTrail(false);
 				Debug.Log("ball trail = false");
 				teleportee.transform.position = new Vector3(this.portalBottomA.transform.position.x, 0f, this.portalBottomA.transform.position.z);
 				BreakoutGame.SP.puzzles.AddPointToBestPath(true);
@@ -220,14 +220,14 @@ public class Portals : MonoBehaviour
 					Debug.Log("ball's velocity = " + teleportee.rigidbody.velocity);
 				}
 				Debug.Log("teleported");
-				component2.ToggleTrail(true);
+				ball.ToggleTrail(true);
 				Debug.Log("ball trail = true");
 				BreakoutGame.SP.paddleActive = false;
 				this.uses--;
-				if (component2.totalVelocity < 5f && relativePosition != Vector3.zero)
+				if (ball.totalVelocity < 5f && relativePosition != Vector3.zero)
 				{
-					component2.dragSpeed = 1f;
-					component2.ballSpeed = 15f;
+					ball.dragSpeed = 1f;
+					ball.ballSpeed = 15f;
 					Debug.Log(string.Concat(new object[]
 					{
 						"applied a force of ",

@@ -67,18 +67,18 @@ public class RateMe : MonoBehaviour {
 		Debug.Log("Which in Date format = " + stringtoReport);
 		
 		// Check time stamp first off and see if playerpref exists
-		long savedStamp = 0;
+		long elapsedTicks = 0;
 		float elapsedTime = 0;
 		// -1 means no stamp has been saved, so elapsedTime stays 0.
-		long storedLong = PlayerPrefsX.GetLong("TimeStamp", -1);
-		if (storedLong != -1) {
+		long storedStamp = PlayerPrefsX.GetLong("TimeStamp", -1);
+		if (storedStamp != -1) {
 		Debug.Log("The key was found");
-		savedStamp = currentTimeStamp - storedLong;
-		System.TimeSpan ts = System.TimeSpan.FromTicks(savedStamp);
+		elapsedTicks = currentTimeStamp - storedStamp;
+		System.TimeSpan ts = System.TimeSpan.FromTicks(elapsedTicks);
 		// Ticks are 100 ns, so 36,000,000,000 ticks give 1 hour.
 		elapsedTime = (float) ts.TotalHours;
 		}
-		Debug.Log("elapsedTime in ticks is " + savedStamp + " which is " 
+		Debug.Log("elapsedTime in ticks is " + elapsedTicks + " which is " 
 		          + elapsedTime + " hours.");
 
 		// debugToggle skips every stored-answer check and always asks.

@@ -20,7 +20,7 @@ Vector3 velocityCalculated;
 
 public bool endOfData = false;
   private Vector3 prevprevPos, prevPos, curPos, nextPos;
-    private int rewindDataArrayLength;
+    private int lastDataIndex;
     public GameObject twinkleprefab;
     private GameObject twinkle1, twinkle2;
     private Quaternion twinkleRotation;
@@ -34,7 +34,7 @@ public bool endOfData = false;
         twinkleRotation = Camera.main.transform.rotation;
         // One less than the manager's count, for example 999 for 1000 slots. The bounds in
         // ApplyData are measured against this value.
-        rewindDataArrayLength = RewindManager.rewindDataArrayLength-1;
+        lastDataIndex = RewindManager.rewindDataArrayLength-1;
         
 	rewindAmount = 0;
 	
@@ -88,7 +88,7 @@ public bool endOfData = false;
 	{
         // prev, cur and next are the samples before, at and after slot i in recording order. The
         // edge branches wrap to the other end of the buffer.
-        if ((i > 0) && (i < rewindDataArrayLength))
+        if ((i > 0) && (i < lastDataIndex))
         {
             prevPos = RewData[i - 1].ThisPos;
             curPos = RewData[i].ThisPos;
@@ -96,11 +96,11 @@ public bool endOfData = false;
         }
         else if (i == 0)
         {
-            prevPos = RewData[rewindDataArrayLength].ThisPos;
+            prevPos = RewData[lastDataIndex].ThisPos;
             curPos = RewData[0].ThisPos;
             nextPos = RewData[i + 1].ThisPos;
         }
-        else if (i == rewindDataArrayLength)
+        else if (i == lastDataIndex)
         {
             prevPos = RewData[i-1].ThisPos;
             curPos = RewData[i].ThisPos;

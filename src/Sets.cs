@@ -16,7 +16,7 @@ public class Sets : MonoBehaviour {
 	public Transform button103;
 	public Transform button104;
 	public GameObject planet01;
-	Vector3 button;
+	Vector3 buttonPosition;
 
 	int setUnlocked;
 	int LastSetUnlocked;
@@ -30,19 +30,19 @@ public class Sets : MonoBehaviour {
 
 		// Checks from the highest set down, so the highest unlocked one wins.
 		if (PlayerPrefs.HasKey("Set_"+4)) {
-			button = button4.position;
+			buttonPosition = button4.position;
 			setUnlocked = 4;
 		} else if (PlayerPrefs.HasKey("Set_"+3)) {
-			button = button3.position;
+			buttonPosition = button3.position;
 			setUnlocked = 3;
 		} else if (PlayerPrefs.HasKey("Set_"+2)) {
-			button = button2.position;
+			buttonPosition = button2.position;
 			setUnlocked = 2;
 		} else if (PlayerPrefs.HasKey("Set_"+1)) {
-			button = button1.position;
+			buttonPosition = button1.position;
 			setUnlocked = 1;
 		} else {
-			button = button1.position;
+			buttonPosition = button1.position;
 			setUnlocked = 0;
 		}
 		
@@ -66,26 +66,26 @@ public class Sets : MonoBehaviour {
 				PlayerPrefs.SetInt("PreviouslyLastUnlocked", LastSetUnlocked);
 			}
 			if (LastSetUnlocked == 4) {
-				button = button4.position;
+				buttonPosition = button4.position;
 			} else if (LastSetUnlocked == 3) {
-				button = button3.position;
+				buttonPosition = button3.position;
 			} else if (LastSetUnlocked == 2) {
-				button = button2.position;
+				buttonPosition = button2.position;
 			} else if (LastSetUnlocked == 101) {
-				button = button101.position;
+				buttonPosition = button101.position;
 			} else if (LastSetUnlocked == 102) {
-				button = button102.position;
+				buttonPosition = button102.position;
 			} else if (LastSetUnlocked == 103) {
-				button = button103.position;
+				buttonPosition = button103.position;
 			} else if (LastSetUnlocked == 104) {
 				// Any other value, including 1, keeps the position chosen in Start.
-				button = button104.position;
+				buttonPosition = button104.position;
 			}
 		} else {
-			button = button1.position;
+			buttonPosition = button1.position;
 		}	
 		// Rays sit slightly up and left of the chosen button.
-		godrays.transform.position = new Vector3(button.x - 1f, button.y + 0.7f, button.z - 0.5f);
+		godrays.transform.position = new Vector3(buttonPosition.x - 1f, buttonPosition.y + 0.7f, buttonPosition.z - 0.5f);
 		raysLight.SetActive(true);
 		StartSun(delay);
 	}

@@ -405,10 +405,10 @@ public class UI_Button : MonoBehaviour {
                         }
                         // Requires a SliderMenuSound on the parent; the slider arrows are moved so
                         // they match the toggled music volume.
-                        SliderMenuSound ssOld = transform.parent.GetComponent<SliderMenuSound>();
-                        ssOld.volumeLevel = AudioManager.SP.masterMusicVolume;
-                        ssOld.centerArrows.localPosition = new Vector3(
-                            ssOld.volumeLevel * (ssOld.sliderLength * 2) - ssOld.sliderLength, 0.1f, 0);
+                        SliderMenuSound musicSlider = transform.parent.GetComponent<SliderMenuSound>();
+                        musicSlider.volumeLevel = AudioManager.SP.masterMusicVolume;
+                        musicSlider.centerArrows.localPosition = new Vector3(
+                            musicSlider.volumeLevel * (musicSlider.sliderLength * 2) - musicSlider.sliderLength, 0.1f, 0);
                     }
                     break;
                 case buttonType.soundMute:
@@ -437,10 +437,10 @@ public class UI_Button : MonoBehaviour {
                         }
                         // The sound slider is synced the same way as the music one, using the
                         // parent's SliderMenuSound.
-                        SliderMenuSound ss = transform.parent.GetComponent<SliderMenuSound>();
-                        ss.volumeLevel = AudioManager.SP.masterSoundVolume;
-                        ss.centerArrows.localPosition = new Vector3(
-                            ss.volumeLevel * (ss.sliderLength * 2) - ss.sliderLength, 0.1f, 0);
+                        SliderMenuSound soundSlider = transform.parent.GetComponent<SliderMenuSound>();
+                        soundSlider.volumeLevel = AudioManager.SP.masterSoundVolume;
+                        soundSlider.centerArrows.localPosition = new Vector3(
+                            soundSlider.volumeLevel * (soundSlider.sliderLength * 2) - soundSlider.sliderLength, 0.1f, 0);
                     }
                     break;
                 case buttonType.levelscreen:
