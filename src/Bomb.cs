@@ -36,7 +36,7 @@ public class Bomb : MonoBehaviour {
 	/// Takes 1 for fire and 2 for ice; any other value falls back to fire.
 	/// </summary>
 	public void ChooseType(int bombType) {
-		switch((int)bombType) {
+		switch(bombType) {
 		case 1:
 			type = explosionType.fire;
 			break;

@@ -383,7 +383,7 @@ public class Puzzles : MonoBehaviour {
             BreakoutGame.SP.pauseMenu.UpdateLevelText(setPlayingCurrently, levelPlayingCurrently);
 
             // levelPlayingCurrently is 1-based, so level 1 reads element 0.
-            currentLevel = (GameObject) BreakoutGame.SP.epList.level[levelPlayingCurrently - 1];
+            currentLevel = BreakoutGame.SP.epList.level[levelPlayingCurrently - 1];
 
             level = currentLevel.GetComponent<Level>();
 
@@ -528,7 +528,7 @@ public class Puzzles : MonoBehaviour {
         // The popup is shown before the forced final path point and LostLevel, so the message
         // appears even though LostLevel may ignore repeat calls.
         pointsPopUp = (GameObject) Instantiate (pointsText, new Vector3(0f, 15f, 9f), cameraRotation);
-        textMesh = (tk2dTextMesh) pointsPopUp.transform.GetComponent <tk2dTextMesh> ();
+        textMesh = pointsPopUp.transform.GetComponent <tk2dTextMesh> ();
         textMesh.text = "Sun lost!";
         textMesh.renderer.material.renderQueue = 10005;//10005 or 15005
         pointsPopUp.GetComponent<PointsPopUp>().ScoreGradient(4);
@@ -542,7 +542,7 @@ public class Puzzles : MonoBehaviour {
     public void BallStuck()
     {
         pointsPopUp = (GameObject) Instantiate (pointsText, new Vector3(0f, 15f, 9f), cameraRotation);
-        textMesh = (tk2dTextMesh) pointsPopUp.transform.GetComponent <tk2dTextMesh> ();
+        textMesh = pointsPopUp.transform.GetComponent <tk2dTextMesh> ();
         textMesh.text = "Sun stuck! No swipes left.";
         pointsPopUp.renderer.material.renderQueue = 15005;
         pointsPopUp.GetComponent<PointsPopUp>().ScoreGradient(4);
@@ -792,19 +792,19 @@ public class Puzzles : MonoBehaviour {
         {
             if (BreakoutGame.SP.score < starScore2)
 			{
-				PlayerPrefs.SetInt ("LS_" + setPlayingCurrently + "_" + levelPlayingCurrently, (int)1);
+				PlayerPrefs.SetInt ("LS_" + setPlayingCurrently + "_" + levelPlayingCurrently, 1);
 			}
 			if (BreakoutGame.SP.score >= starScore2)
 			{
-				PlayerPrefs.SetInt ("LS_" + setPlayingCurrently + "_" + levelPlayingCurrently, (int)2);
+				PlayerPrefs.SetInt ("LS_" + setPlayingCurrently + "_" + levelPlayingCurrently, 2);
 			}
 			if (BreakoutGame.SP.score >= starScore3)
 			{
-				PlayerPrefs.SetInt ("LS_" + setPlayingCurrently + "_" + levelPlayingCurrently, (int)3);
+				PlayerPrefs.SetInt ("LS_" + setPlayingCurrently + "_" + levelPlayingCurrently, 3);
 			}
 			if (BreakoutGame.SP.score >= superNovaScore)
 			{
-				PlayerPrefs.SetInt ("LS_" + setPlayingCurrently + "_" + levelPlayingCurrently, (int)5);
+				PlayerPrefs.SetInt ("LS_" + setPlayingCurrently + "_" + levelPlayingCurrently, 5);
 			}
             
         }
@@ -1107,7 +1107,7 @@ public class Puzzles : MonoBehaviour {
 		if (points != 0)
 		{
         pointsPopUp = (GameObject) Instantiate (pointsText, flickLocation, cameraRotation);
-		textMesh = (tk2dTextMesh) pointsPopUp.transform.GetComponent <tk2dTextMesh> ();
+		textMesh = pointsPopUp.transform.GetComponent <tk2dTextMesh> ();
 		textMesh.text = "+" + points.ToString () + " " + text;
         textMesh.renderer.material.renderQueue = renderQ;//10005 or 15005
 		textMesh.Commit ();
@@ -1119,7 +1119,7 @@ public class Puzzles : MonoBehaviour {
 		if (points != 0)
         {
         pointsPopUp = (GameObject) Instantiate (pointsText, flickLocation, cameraRotation);
-        textMesh = (tk2dTextMesh) pointsPopUp.transform.GetComponent <tk2dTextMesh> ();
+        textMesh = pointsPopUp.transform.GetComponent <tk2dTextMesh> ();
         // The "^6" prefix is tk2d inline colour markup. The score is reduced here, while
         // IncreaseScore leaves the score change to its caller.
         textMesh.text = "^6" + "-" + points.ToString () + " " + text;

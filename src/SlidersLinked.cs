@@ -9,8 +9,8 @@ public class SlidersLinked : MonoBehaviour {
     float scaleMultiplier;
     // Use this for initialization
     void Start () {
-        slider1 = (Slider)sliderObj1.GetComponent<Slider>();
-        slider2 = (Slider)sliderObj2.GetComponent<Slider>();
+        slider1 = sliderObj1.GetComponent<Slider>();
+        slider2 = sliderObj2.GetComponent<Slider>();
         // This is the ratio of travel lengths, so both sliders sit at the same fraction of their
         // range. It must be read after both Awakes have set sliderLength.
         scaleMultiplier = slider1.sliderLength / slider2.sliderLength;

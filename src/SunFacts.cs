@@ -15,7 +15,7 @@ public class SunFacts : MonoBehaviour {
 		
 		// choose a fact at random, but change it if it's the same as last time
 
-		int randomish = (int)Random.Range(0,sunFactStrings.Length);
+		int randomish = Random.Range(0,sunFactStrings.Length);
 		// This only avoids repeating the previous fact. With a single fact it still shows index 0.
 		// An empty array throws on the lookup below.
 		if(PlayerPrefs.GetInt("LastSunFact") == randomish) {
