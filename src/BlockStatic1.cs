@@ -130,10 +130,6 @@ public class BlockStatic1 : MonoBehaviour {
 	void FinallyDestroy() {
 		IncreaseScore (pointsAdded);
 		
-		Vector3 brickPosition = transform.FindChild("BrickletMesh").transform.position;
-		Quaternion brickRotation = transform.FindChild("BrickletMesh").transform.rotation;
-		Vector3 brickScale = transform.localScale;
-		
 		Destroy (gameObject);
 	}
 	

@@ -323,7 +323,6 @@ public class BreakoutGame : MonoBehaviour {
         // begins and ends on the same frame creates and then destroys the paddle in one Update.
         if ( !UsingMouseInsteadOfTouch )
         {
-            int fingercount = Input.touchCount;
             if ( Input.touchCount > 0 )
             {
                 if ( Input.GetTouch( 0 ).phase == TouchPhase.Began )  // if a finger hits the screen
@@ -474,10 +473,6 @@ public class BreakoutGame : MonoBehaviour {
     /// </summary>
     void SetUI()
     {
-        Vector3 bottomLeft = Edgefinder.SP.bottomLeft;
-        Vector3 topLeft = Edgefinder.SP.topLeft;
-        Vector3 topRight = Edgefinder.SP.topRight;
-
         pauseMenuObj = Instantiate( pauseMenuPrefab, Vector3.zero, Quaternion.identity ) as GameObject;
         pauseMenu = pauseMenuObj.GetComponent<PauseMenu>();
         bestScoreTextObj = pauseMenu.bestScoreText.gameObject;
@@ -790,7 +785,6 @@ public class BreakoutGame : MonoBehaviour {
         ballParent = ballStartPosition;
         ballParent = GameObject.FindGameObjectWithTag( "BallStartPosition" );
         Debug.Log( "ballstartposition is " + ballStartPosition );
-        int b;
 
         ballSpawned = true;
 
@@ -1188,8 +1182,7 @@ public class BreakoutGame : MonoBehaviour {
 
                     Debug.Log( "touching moveRotatable" );
                     SP.paddleActive = false;
-                    Quaternion tempRot = rayCastHit.transform.parent.transform.localRotation;
-                    rayCastHit.transform.parent.parent.GetComponent<RotateAroundSlidable>().MoveSlider( tempRot, rayCastHit.transform );
+                    rayCastHit.transform.parent.parent.GetComponent<RotateAroundSlidable>().MoveSlider( rayCastHit.transform.parent.localRotation, rayCastHit.transform );
                     StartCoroutine( CreatePaddleCheck(touchNumber) );
                     KillHands();
                 }

@@ -96,9 +96,7 @@ public class BrickNoises : MonoBehaviour {
 
 				Achievements.SP.brickScarePlusOne();
 
-				int thisScaredClip = Random.Range (0,brickScaredClips.Length);
-
-				currentClip = brickScaredClips[thisScaredClip];
+				currentClip = brickScaredClips[Random.Range (0,brickScaredClips.Length)];
 				Debug.Log("Playing scared clip "+currentClip);
 				audio.clip = currentClip;
 				// Scared lines leave the music at full volume; touch and taunt lines halve it.

@@ -20,8 +20,7 @@ public class Fire : MonoBehaviour {
 	void OnTriggerEnter (Collider collisionInfo) {
 		GameObject whatHitMe = collisionInfo.gameObject;
 		if (whatHitMe.tag == "Pickup" && Ball.SP.powerUp == Ball.ballState.onFire) {
-			BlockEffects block = whatHitMe.GetComponent<BlockEffects>();
-			block.SetOnFire();
+			whatHitMe.GetComponent<BlockEffects>().SetOnFire();
 			}
 		}
 	}

@@ -134,7 +134,7 @@ public class GravityTrap : MonoBehaviour {
             destroyTimer.GetComponent<DeathTimer>().DestroyMe(crossInstance, 1f);
             //audio
             if (gameObject.GetComponent<AudioSource>() == null) {
-                AudioSource temp = gameObject.AddComponent<AudioSource>();
+                gameObject.AddComponent<AudioSource>();
 
             }
             audio.clip = AudioManager.SP.denied;
@@ -147,7 +147,7 @@ public class GravityTrap : MonoBehaviour {
 		//Make this ange plane shake too
 		iTween.PunchScale(trapEdge,new Vector3(1f,1f,1f),2.5f);
         if (gameObject.GetComponent<AudioSource>() == null) {
-            AudioSource temp = gameObject.AddComponent<AudioSource>();
+            gameObject.AddComponent<AudioSource>();
 
         }
         audio.clip = AudioManager.SP.gravityTrap;
@@ -178,8 +178,7 @@ public class GravityTrap : MonoBehaviour {
                 	Debug.Log("Added a velocity of " + velocity);
 				}
 				//otherwise dont do anything.
-                Ball b = hit.GetComponent<Ball>();
-                b.inPreviousTrap = false;
+                ballScript.inPreviousTrap = false;
                 Debug.Log("EXITED A GRAV TRAP");
             }
 

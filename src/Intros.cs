@@ -56,9 +56,8 @@ public class Intros : MonoBehaviour {
 		opacityChange = 0f;
 		
 		transform.position = new Vector3(16.265f,73.97f,-0.7f);
-		Vector3 oc = new Vector3(0f, 0f, 0f);
 		// Move to the origin over 15 seconds, then FinishIntro is called.
-		iTween.MoveTo(gameObject, iTween.Hash("position", oc, "time", 15, "easetype", "easeInOutQuad", "onComplete", "FinishIntro"));
+		iTween.MoveTo(gameObject, iTween.Hash("position", Vector3.zero, "time", 15, "easetype", "easeInOutQuad", "onComplete", "FinishIntro"));
 		
 		StartCoroutine("TextFadeIn");
 		

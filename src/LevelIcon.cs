@@ -144,8 +144,7 @@ public class LevelIcon : MonoBehaviour {
 	    // Keys are "LS_<set>_<level>"; level 1 of a set defaults to unlocked and every other
 	    // unsaved level to locked.
 	    if (PlayerPrefs.HasKey("LS_" + setPlayingCurrently.ToString() + "_" + levelNumber.ToString())){
-			int lsVal = PlayerPrefs.GetInt("LS_" + setPlayingCurrently.ToString() + "_" + levelNumber.ToString());
-			return lsVal;
+			return PlayerPrefs.GetInt("LS_" + setPlayingCurrently.ToString() + "_" + levelNumber.ToString());
 	    }
 	    if (levelNumber == 1){
 		return 0;

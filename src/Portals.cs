@@ -69,7 +69,7 @@ public class Portals : MonoBehaviour
 		// The source is added on first use; the audio shorthand below relies on one being present.
 		if (base.GetComponent<AudioSource>() == null)
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			base.gameObject.AddComponent<AudioSource>();
 		}
 		this.audio.clip = AudioManager.SP.teleporter;
 		// A small random pitch, between 0.95 and 1.05, keeps repeated teleports from sounding

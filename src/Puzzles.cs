@@ -387,8 +387,7 @@ public class Puzzles : MonoBehaviour {
 
             level = currentLevel.GetComponent<Level>();
 
-            int whichBackground = level.skyBackground;
-            BreakoutGame.SP.backgroundVisual.GetComponent<Background>().BackgroundSwitch(whichBackground);
+            BreakoutGame.SP.backgroundVisual.GetComponent<Background>().BackgroundSwitch(level.skyBackground);
 
             if (level.hasAurora == true)
             {
@@ -1138,7 +1137,6 @@ public class Puzzles : MonoBehaviour {
 		// 12000 is used for popups on the win screen. DecreaseScore and IncreaseScore read
 		// renderQ, so it keeps this value after the win.
 		renderQ = 12000;
-        float extraPointSoundCount = 0.1f;
 
         //Time Bonus
         int timePointsInt = 0;
@@ -1166,12 +1164,10 @@ public class Puzzles : MonoBehaviour {
                 audio.volume = (0.2f * AudioManager.SP.masterSoundVolume);
         		audio.clip = AudioManager.SP.extraPoints; //Play points sound
         		audio.Play (); //Play points sound
-                extraPointSoundCount++;
             }
         }
 
 
-        float yValue = 5f;
         yield return new WaitForSeconds (0.8f);
         if (levelWonInstance != null)
 		{
@@ -1228,8 +1224,7 @@ public class Puzzles : MonoBehaviour {
 	{
 		// This stores the whole recording, including the -1 y segment markers, so replay can split
 		// trails the same way.
-		Vector3[] storeArray = bestPath.ToArray();
-		PlayerPrefsX.SetVector3Array ("BestPath_BS_" + setPlayingCurrently + "_" + levelPlayingCurrently, storeArray);
+		PlayerPrefsX.SetVector3Array ("BestPath_BS_" + setPlayingCurrently + "_" + levelPlayingCurrently, bestPath.ToArray());
 		Debug.Log("Best Path stored with ArrayPrefs2 to BestPath_BS_" + setPlayingCurrently + "_" + levelPlayingCurrently);
 	}
 
@@ -1300,7 +1295,6 @@ public class Puzzles : MonoBehaviour {
                 
 
                 Vector3[] loadedPathArray = PlayerPrefsX.GetVector3Array("BestPath_BS_" + setPlayingCurrently + "_" + levelPlayingCurrently);
-                float pathTrailOpacity = 1f;
 
 
                 // The first trail object is placed at point 0, which assumes the saved array is
@@ -1367,7 +1361,6 @@ public class Puzzles : MonoBehaviour {
         if(showLastPath == true && bestPath.Count >= 1)
         {
             Vector3[] lastPathArray = bestPath.ToArray();
-            float pathTrailOpacity = 1f;
 
             lastPathTrailInstances.Add((GameObject) Instantiate (lastPathTrail, new Vector3(lastPathArray[0].x, 0, lastPathArray[0].z), Quaternion.identity));
             int pathNumber = 0;

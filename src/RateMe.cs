@@ -62,9 +62,7 @@ public class RateMe : MonoBehaviour {
 		
 		currentTimeStamp = System.DateTime.Now.Ticks;
 		Debug.Log("current ticks = " + currentTimeStamp);
-		System.DateTime dt = new System.DateTime(currentTimeStamp);
-		string stringtoReport = dt.ToString("MMMM dd, yyyy");
-		Debug.Log("Which in Date format = " + stringtoReport);
+		Debug.Log("Which in Date format = " + new System.DateTime(currentTimeStamp).ToString("MMMM dd, yyyy"));
 		
 		// Check time stamp first off and see if playerpref exists
 		long elapsedTicks = 0;
@@ -74,9 +72,8 @@ public class RateMe : MonoBehaviour {
 		if (storedStamp != -1) {
 		Debug.Log("The key was found");
 		elapsedTicks = currentTimeStamp - storedStamp;
-		System.TimeSpan ts = System.TimeSpan.FromTicks(elapsedTicks);
 		// Ticks are 100 ns, so 36,000,000,000 ticks give 1 hour.
-		elapsedTime = (float) ts.TotalHours;
+		elapsedTime = (float) System.TimeSpan.FromTicks(elapsedTicks).TotalHours;
 		}
 		Debug.Log("elapsedTime in ticks is " + elapsedTicks + " which is " 
 		          + elapsedTime + " hours.");

@@ -35,7 +35,7 @@ public float rotationAngle;
 		rTransform.localRotation *= Quaternion.Euler(0, rotationAngle, 0);
 		// Adds an AudioSource on first use so the audio shorthand below has one to play.
 		if (GetComponent<AudioSource>() == null) {
-			AudioSource audiosource = gameObject.AddComponent<AudioSource>();
+			gameObject.AddComponent<AudioSource>();
 		}
 		audio.clip = AudioManager.SP.blackholeToggle;
 		audio.pitch = Random.Range(1.6f, 2f);

@@ -37,7 +37,7 @@ public class ShockGate : MonoBehaviour {
 		// that case, so a gate that already carries a source and starts on relies on audio.Play
 		// below.
 		if (GetComponent<AudioSource>() == null) { 
-			AudioSource source = this.gameObject.AddComponent<AudioSource>();	
+			this.gameObject.AddComponent<AudioSource>();	
             if(!this.isSilent)
                 AudioManager.SP.StartElectricity();
 		}
@@ -160,13 +160,11 @@ public class ShockGate : MonoBehaviour {
     /// </summary>
     public void OpacityChange(float newOpacity)
     {
-        tk2dSprite thisGlow;
         Color newColor;
 
-        thisGlow = glowSprite;
         newColor = new Color(0, 0.3f, 1, newOpacity);
         glow2Sprite.color = newColor;
-        thisGlow.color = newColor;
+        glowSprite.color = newColor;
     }
     void OnTriggerEnter(Collider hit)
     {
@@ -176,7 +174,7 @@ public class ShockGate : MonoBehaviour {
             this.audio.pitch = Random.Range(0.6f, 1.2f);
             this.audio.volume = AudioManager.SP.masterSoundVolume;
             this.audio.Play();
-            GameObject debrisparticles = (GameObject)Instantiate(ballDebris, hit.transform.position, Quaternion.identity);
+            Instantiate(ballDebris, hit.transform.position, Quaternion.identity);
 			AudioManager.SP.StopElectricity();
 			
 			// justLost stops repeated trigger hits from calling LostLevel more than once for the

@@ -64,13 +64,11 @@ public class ShockGateToggle : MonoBehaviour {
 		lightningMesh01.renderer.enabled = true;
 		lightningMesh02.renderer.enabled = true;
 		
-		tk2dSprite thisGlow;
 		Color newColor;
 
-		thisGlow = glowSprite;
 		newColor = new Color(1, 0.25f, 0, 1);
 		glow2Sprite.color = newColor;
-		thisGlow.color = newColor;
+		glowSprite.color = newColor;
 		
 		if (toggleIcon) {
 			toggleIcon.renderer.enabled = true;
@@ -99,13 +97,11 @@ public class ShockGateToggle : MonoBehaviour {
 		lightningMesh01.renderer.enabled = false;
 		lightningMesh02.renderer.enabled = false;
 		
-		tk2dSprite thisGlow;
 		Color newColor;
 
-		thisGlow = glowSprite;
 		newColor = new Color(0, 1, 0, 1);
 		glow2Sprite.color = newColor;
-		thisGlow.color = newColor;		
+		glowSprite.color = newColor;		
 		
 		if (toggleIcon) {
 			toggleIcon.renderer.enabled = false;
@@ -126,7 +122,7 @@ public class ShockGateToggle : MonoBehaviour {
         {
             // The AudioSource is added on the first hit and reused after, as ShockGate and RotateTimer do.
             if (GetComponent<AudioSource>() == null) {
-                AudioSource source = this.gameObject.AddComponent<AudioSource>();	
+                this.gameObject.AddComponent<AudioSource>();	
             }
 			
             this.audio.clip = AudioManager.SP.zap;
@@ -134,7 +130,7 @@ public class ShockGateToggle : MonoBehaviour {
             this.audio.volume = AudioManager.SP.masterSoundVolume;
             this.audio.Play();
 
-            GameObject debrisparticles = (GameObject)Instantiate(ballDebris, hit.transform.position, Quaternion.identity);
+            Instantiate(ballDebris, hit.transform.position, Quaternion.identity);
             // justLost stops repeated contacts from calling LostLevel more than once for the same loss.
             if (BreakoutGame.SP.currentlyPlaying == BreakoutGame.gameType.puzzle && !BreakoutGame.SP.justLost)
             {

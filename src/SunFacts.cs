@@ -28,8 +28,7 @@ public class SunFacts : MonoBehaviour {
 		
 		// put string into text mesh.
 		
-		string displayString = sunFactStrings[randomish];
-        sunTextMesh.text = displayString;
+        sunTextMesh.text = sunFactStrings[randomish];
         sunTextMesh.Commit(); 
 	}
 	

@@ -42,8 +42,7 @@ public class TitleScene : MonoBehaviour
 		// The integer Range excludes its maximum, so every index is valid. loadingStrings must not
 		// be empty.
 		int randomNumber = UnityEngine.Random.Range (0, loadingStrings.Length);
-		string chosenString  = loadingStrings [randomNumber];
-		loadingTextMesh.text = chosenString ;
+		loadingTextMesh.text = loadingStrings [randomNumber];
 		loadingTextMesh.Commit ();
 	}
 	

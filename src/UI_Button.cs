@@ -528,8 +528,7 @@ public class UI_Button : MonoBehaviour {
 
                     BreakoutGame.SP.puzzles.CreateLevel(1);
                     // The intro box that holds this button is destroyed together with the button.
-                    GameObject parentBox = transform.parent.gameObject;
-                    Destroy(parentBox);
+                    Destroy(transform.parent.gameObject);
                     break;
                 case buttonType.tutorialClose:
                     {

@@ -82,8 +82,7 @@ public class asteroid : MonoBehaviour {
 		}
 		hitPoints = 1;
 
-		Vector3 torque = new Vector3 (20,20,20);
-		asteroidMesh.rigidbody.AddTorque(torque);
+		asteroidMesh.rigidbody.AddTorque(new Vector3 (20,20,20));
 	}
 	
 	public void TakeDamage(int damage){

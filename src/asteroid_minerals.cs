@@ -56,8 +56,7 @@ public class asteroid_minerals : MonoBehaviour {
 	void Awake () {
 		startTimer = false;
 		
-		Vector3 torque = new Vector3 (20,20,20);
-		asteroidMesh.rigidbody.AddTorque(torque);
+		asteroidMesh.rigidbody.AddTorque(new Vector3 (20,20,20));
 		// Overwrites any inspector value, so a child named "glow" must exist.
 		glowSpriteObj = base.transform.FindChild ("glow").gameObject;
 	}	
