@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8-18 (the campaign) through the host's scenes, played as a player would.</summary>
+/// <summary>The campaign through the host's scenes, played as a player would.</summary>
 public class CampaignTests
 {
     /// <summary>Starts the game with these levels open and plays into one of them.</summary>

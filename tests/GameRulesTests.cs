@@ -4,7 +4,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Rules the jobs rest on that the game's own classes hold without the host's scene: the set's branching
+/// Rules that the game's own classes hold without the host's scene: the set's branching
 /// unlock map, the star tiers Level.SetBestScore writes, and the ball's own rules.
 /// </summary>
 public class GameRulesTests

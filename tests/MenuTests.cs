@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-7 (start and menus) through the host's scene, driven as a player would.</summary>
+/// <summary>The start and the menus through the host's scene, driven as a player would.</summary>
 public class MenuTests
 {
     internal static GameHost Start(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, bool free = false, System.Action<GameHost> before = null, TextWriter output = null)

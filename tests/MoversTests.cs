@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 21, 22, 28 and 29 (sliders, dials and toggles, slipstreams, moving bricks) in set 1 levels 3, 4, 10 and 11, played as a player would.</summary>
+/// <summary>Sliders, dials and toggles, slipstreams and moving bricks in set 1 levels 3, 4, 10 and 11, played as a player would.</summary>
 public class MoversTests
 {
     static GameHost Play(int level, TextWriter output = null) { return CampaignTests.PlayLevel(1, level, output: output); }

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 19, 20, 30, 31, 32, 34 and 35 (warp portal, rating prompt, bombs, power-ups, asteroids, brick personality,
-/// achievements) in set 1 levels 12-15 and on the title menu, played as a player would.
+/// The warp portal, rating prompt, bombs, power-ups, asteroids, brick personality and
+/// achievements in set 1 levels 12-15 and on the title menu, played as a player would.
 /// </summary>
 public class PickupsTests
 {

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 23-27 (portals, gravity traps, electricity, black holes, force fields) in set 1 levels 5-9, played as a player would.</summary>
+/// <summary>Portals, gravity traps, electricity, black holes and force fields in set 1 levels 5-9, played as a player would.</summary>
 public class TrapsTests
 {
     static GameHost Play(int level, TextWriter output = null) { return CampaignTests.PlayLevel(1, level, output: output); }
