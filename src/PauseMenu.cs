@@ -64,7 +64,7 @@ public class PauseMenu : MonoBehaviour
 	private float extraPadding;
 	
 	/// <summary>
-	/// Seconds counted since the last toggle; once it passes menuSpeed, menuActive is set again so
+	/// Seconds counted since the last toggle; once it passes menuSpeed, toggleReady is set again so
 	/// a new toggle is accepted.
 	/// </summary>
 	float coolDown;
@@ -72,7 +72,7 @@ public class PauseMenu : MonoBehaviour
 	/// Debounce flag: ToggleMenu does nothing while it is false, so a toggle cannot start before
 	/// the previous slide has had menuSpeed seconds.
 	/// </summary>
-	bool menuActive;
+	bool toggleReady;
 
 	public Vector3 bestScorePositionOn;
 	public Vector3 scorePositionOn;
@@ -91,7 +91,7 @@ public class PauseMenu : MonoBehaviour
 		// rendering; these three stay in step only while all use menuSpeed.
 		menuSpeed = 0.25f;
 		
-		menuActive = true;
+		toggleReady = true;
 		
 		extraPadding = Edgefinder.SP.extraPadding;
 		
@@ -170,18 +170,18 @@ public class PauseMenu : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The counter only runs while menuActive is false, but the check after it runs every frame and
+	/// The counter only runs while toggleReady is false, but the check after it runs every frame and
 	/// also resets the counter.
 	/// </summary>
 	void Update () 
 	{
-		if(!menuActive)
+		if(!toggleReady)
 		{
 			coolDown += Time.deltaTime;
 		}
 		if(coolDown > menuSpeed)
 		{
-			menuActive = true;
+			toggleReady = true;
 			coolDown = 0;
 		}
 	}
@@ -223,9 +223,9 @@ public class PauseMenu : MonoBehaviour
 	/// </summary>
 	public void ToggleMenu()
 	{
-		if(menuActive)
+		if(toggleReady)
 		{
-			menuActive = false;
+			toggleReady = false;
 			BreakoutGame.SP.PauseGame();
 			if(!active)
 			{
